@@ -1,0 +1,112 @@
+using System;
+using Boo.Lang.Runtime;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+[Serializable]
+public class Loading : MonoBehaviour
+{
+	public TextMesh lText;
+	public string[] saves;
+	private AsyncOperation async;
+	private string[] syncLog;
+	private string server;
+	private bool loading;
+	public Loading()
+	{
+		server = "http://game-server.example/simulator/sync/";
+	}
+	public virtual System.Collections.IEnumerator Start()
+	{
+		async = SceneManager.LoadSceneAsync("Main");
+		async.allowSceneActivation = false;
+		WWWForm syncData = new WWWForm();
+		StartCoroutine(TextLoading());
+		if (PlayerPrefs.HasKey("sync"))
+		{
+			syncLog = PlayerPrefs.GetString("sync").Split(new []{";"[0]});
+			if (((Array)syncLog).Length > 3 && syncLog[0] != string.Empty && syncLog[1] != string.Empty)
+			{
+				loading = true;
+				string url = null;
+				syncData.AddField("log", syncLog[0]);
+				syncData.AddField("pass", syncLog[1]);
+				url = Uri.EscapeUriString(RuntimeServices.op_Addition(server, "getNum.php"));
+				url = RuntimeServices.op_Addition(url, RuntimeServices.op_Addition("?p=1&t=", (object) UnityEngine.Random.value));
+				Debug.Log((object) url);
+				WWW www = new WWW(url, syncData);
+				yield return www;
+				if (string.IsNullOrEmpty(www.error))
+				{
+					if (CheckCode(www.text) && CheckCode(syncLog[2]))
+						if (syncLog[2].Length > 0 && Int32.Parse(www.text) > Int32.Parse(syncLog[2]) || syncLog[2] == string.Empty)
+						{
+							Debug.Log((object) "load");
+							syncLog[2] = www.text;
+							int i = 0;
+							while (i < ((Array)saves).Length)
+							{
+								url = Uri.EscapeUriString(string.Format(RuntimeServices.op_Addition(server, "get{0}.php"), i + 1));
+								url = RuntimeServices.op_Addition(url, RuntimeServices.op_Addition("?p=1&t=", (object) UnityEngine.Random.value));
+								www = new WWW(url, syncData);
+								yield return www;
+								if (string.IsNullOrEmpty(www.error) && www.text != "logerror" && www.text.Length > 0)
+								{
+									PlayerPrefs.SetString(saves[i], www.text);
+									Debug.Log((object) RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition("Loaded ", saves[i]), ":\n"), www.text));
+								}
+								i++;
+							}
+						}
+					PlayerPrefs.SetString("sync", RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(syncLog[0], ";"), syncLog[1]), ";"), syncLog[2]), ";"), syncLog[3]));
+				}
+				loading = false;
+			}
+		}
+	}
+
+	public virtual bool CheckCode(string v)
+	{
+		bool a = v != "logerror";
+
+		if (a)
+		{
+			a = v.Length < 7;
+		}
+
+		if (a)
+		{
+			a = v.Length > 0;
+		}
+
+		return a;
+	}
+
+	public virtual System.Collections.IEnumerator TextLoading()
+	{
+		int i = 0;
+		int loop = 0;
+		lText.text = Localization.GetText(366);
+		while (i < 4)
+		{
+			lText.text = RuntimeServices.op_Addition(lText.text, ".");
+			i++;
+			if (i > 3)
+			{
+				loop++;
+				if (!RuntimeServices.EqualityOperator(async, null) && loop > 3 && !loading) async.allowSceneActivation = true;
+				else
+				{
+					lText.text = Localization.GetText(366);
+					i = 0;
+				}
+			}
+
+			yield return new WaitForSeconds(0.03f);
+		}
+	}
+
+	public virtual void Main()
+	{
+	}
+}

@@ -1,0 +1,7 @@
+using System;
+using UnityEngine;
+[Serializable]
+public class ShopObjectGroupReset : MonoBehaviour
+{
+    public virtual void Reset() => ((ShopObjectGroup)GetComponent(typeof(ShopObjectGroup))).SetOptions();
+}

@@ -1,0 +1,16 @@
+using UnityEngine;
+using Boo.Lang.Runtime;
+
+/// <summary>
+/// Camera pose used when viewing a shop, picked by pcNum.
+/// </summary>
+[System.Serializable]
+public class ShopRotation
+{
+    public Vector3 pos;
+    public Vector3 rot;
+
+    public ShopRotation()
+    {
+    }
+}

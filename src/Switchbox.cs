@@ -1,0 +1,12 @@
+using System;
+using UnityEngine;
+[Serializable]
+public class Switchbox : MonoBehaviour
+{
+    public ClickObject co;
+    public Switchbox()
+    {
+    }
+
+    public virtual void ObjectAnswer() => this.co.actions[0].textColor = !Cont.use.data.lOff ? Color.green : Color.white;
+}

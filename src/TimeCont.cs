@@ -1,0 +1,103 @@
+using Boo.Lang.Runtime;
+using System;
+using System.Collections;
+using UnityEngine;
+
+[Serializable]
+public class TimeCont : MonoBehaviour
+{
+    /// <summary>
+    /// Rebuilt from the saved "date" key; stays default when no save exists.
+    /// </summary>
+    public DateTime oldTime;
+
+    public string oldTimeText;
+
+    public DateTime time;
+
+    public string timeText;
+
+    public int diffInSeconds;
+
+    public bool twoWeeksReset;
+
+    [NonSerialized]
+    public static TimeCont use;
+
+    public float timer;
+
+    public virtual void Awake()
+    {
+        use = this;
+        // Seeded from the system clock once, then advanced only by Update.
+        time = System.DateTime.Now;
+        LoadSaveDate();
+    }
+
+    public virtual void Update()
+    {
+        timer += Time.deltaTime;
+        // Each full second adds one second to the clock; time over a second is dropped when timer
+        // resets to zero.
+        if (!(timer < 1f))
+        {
+            timer = 0f;
+            time = time.AddSeconds(1d);
+            timeText = time.ToString();
+        }
+    }
+
+    public virtual void LoadSaveDate()
+    {
+        if (PlayerPrefs.HasKey("date"))
+        {
+            int[] numArray = new int[5];
+            string[] strArray = PlayerPrefs.GetString("date").Split(';');
+            // SaveDate ends with ';', so a valid string splits into six parts; any other count
+            // leaves every field at zero.
+            for (int i = 0; i < numArray.Length && strArray.Length - 1 == numArray.Length; i++)
+                numArray[i] = Convert.ToInt32(strArray[i]);
+            // Year and day-of-year are rebuilt as January 1 plus (day - 1) days, e.g. day 32 gives
+            // February 1.
+            oldTime = new DateTime(numArray[0], 1, 1, numArray[2], numArray[3], numArray[4]).AddDays((double)(numArray[1] - 1));
+            oldTimeText = oldTime.ToString();
+            StartCoroutine(DateDiff());
+        }
+    }
+
+    public virtual void SaveDate()
+    {
+        string str = RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition((object)time.Year, ";"), (object)time.DayOfYear), ";"), (object)time.Hour), ";"), (object)time.Minute), ";"), (object)time.Second), ";");
+        PlayerPrefs.SetString("date", str);
+    }
+
+    public virtual IEnumerator DateDiff()
+    {
+        diffInSeconds = (int)time.Subtract(oldTime).TotalSeconds;
+        // 1209600 seconds is 14 days; longer absences count as zero and set twoWeeksReset.
+        if (diffInSeconds > 1209600)
+        {
+            diffInSeconds = 0;
+            twoWeeksReset = true;
+        }
+
+        if (diffInSeconds < 0)
+        {
+            Debug.Log(RuntimeServices.op_Addition("Time Error: ", (object)diffInSeconds));
+            // Clock moved back by over an hour triggers TimeMachine after the frame ends. Any
+            // negative gap is then treated as zero.
+            if (diffInSeconds < -3600)
+            {
+                diffInSeconds = 0;
+                yield return new WaitForEndOfFrame();
+                Cont.use.TimeMachine();
+            }
+
+            diffInSeconds = 0;
+        }
+    }
+
+    public virtual void Main()
+    {
+    }
+}

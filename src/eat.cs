@@ -1,0 +1,34 @@
+using System;
+using Boo.Lang.Runtime;
+using UnityEngine;
+
+[Serializable]
+public class eat : MonoBehaviour
+{
+	public bool coffee;
+
+	public eat()
+	{
+	}
+
+	public virtual void OnMouseDown()
+	{
+		// Clicks are ignored while the shop is open or the GUI is off; coffee starts event index
+		// 3.
+		if (!Cont.use.shop && Cont.use.guiStat)
+		{
+			if (!coffee)
+			{
+				Cont.use.EatSelect(0);
+			}
+			else
+			{
+				Cont.use.EventStart(3);
+			}
+		}
+	}
+
+	public virtual void Main()
+	{
+	}
+}
