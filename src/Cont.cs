@@ -495,6 +495,16 @@ public class Cont : MonoBehaviour
         }
     }
 
+    public virtual bool CheckJson(string v)
+    {
+        v = v.Trim();
+        if (!v.StartsWith("{") || !v.EndsWith("}")) return false;
+
+        try { JsonUtility.FromJson(v, typeof(ClassWithName)); }
+        catch (System.ArgumentException) { return false; }
+        return true;
+    }
+
     public virtual void SaveWeather()
     {
         PlayerPrefs.SetString("weather", JsonUtility.ToJson(cWeather));
@@ -1767,7 +1777,7 @@ public class Cont : MonoBehaviour
     #region ДОНАТ
     public virtual void PlusMoney()
     {
-        data.money += 200;
+        data.money += 1;
         plusRub = 1;
     }
 

@@ -336,7 +336,7 @@ public class PC : MonoBehaviour
 								if (e != 0 && GUI.Button(new Rect(b.x + Cont.guiX * 1.25f, b.y + Cont.guiX * 1.25f, b.width + Cont.guiX * 0.5f, b.height / 2), Localization.GetText(e)) && string.IsNullOrEmpty(c.helpText[0])) if (h.s || v[i - 1].price == 0) {
 									if (c.data.shop[openMainItem - 1].cUse != f + dcu) UseItem(openMainItem - 1, f - 1);
 									else if (openMainItem == 3 && f == 2) UpgradeEvent();
-								} else if (h.o) ShopExitWithText(Localization.GetText(106), OrderText(v[i - 1].nameNum, h.t));
+								} else if (h.o) ShopExitWithText(Localization.GetText(106), OrderText(v[i - 1].nameNum, (float)h.t));
 								else Buy(openMainItem - 1, f - 1);
 							}
 						} else if (!(b.x >= (Screen.width / 2) + Cont.guiX * 1.7f)) {

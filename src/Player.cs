@@ -78,7 +78,7 @@ public class Player : MonoBehaviour
                     // coof 2 gives -15. Only the need that ran out first decides the death reason.
                     if (states[i].current < 0 && (states[i].current / states[i].coof) < cDead)
                     {
-                        cDead = states[i].current / states[i].coof;
+                        cDead = (float)(states[i].current / states[i].coof);
                         states[i].current = 0;
                         deadReason = i;
                     }
@@ -425,7 +425,7 @@ public class Player : MonoBehaviour
                 for (int i = 0; i < states.Length; i++)
                 {
                     c.cCurrect.y += Cont.guiX * 0.375f;
-                    c.ColorBar(states[i].current, c.diffLevels[c.data.l].limit, new Vector2(x + Cont.guiX * 0.365f, c.cCurrect.y), c.guiColor.a, new ColorBarCallable(this));
+                    c.ColorBar((float)states[i].current, (float)c.diffLevels[c.data.l].limit, new Vector2(x + Cont.guiX * 0.365f, c.cCurrect.y), c.guiColor.a, new ColorBarCallable(this));
                     int t = 1;
                     bool notSleepWitoutPillows = IsNotSleepWitoutPillows(i);
                     bool x100Calmless = X100Calmless(i);
@@ -451,7 +451,7 @@ public class Player : MonoBehaviour
                         states[i].about = Percent(states[i]) + "%\n";
                         if (x100Calmless)
                         {
-                            states[i].about += Localization.GetText(17) + c.Space() + c.TextTimer(states[i].current / 100, true);
+                            states[i].about += Localization.GetText(17) + c.Space() + c.TextTimer((float)(states[i].current / 100), true);
                             states[i].about += "\n" + Localization.GetText((c.data.doorEvent > 0) ? 26 : 385);
                         }
                         else
@@ -460,7 +460,7 @@ public class Player : MonoBehaviour
                             {
                                 if (notSleepWitoutPillows)
                                 {
-                                    states[i].about += Localization.GetText(17) + c.Space() + c.TextTimer(states[i].current / states[i].coof, true);
+                                    states[i].about += Localization.GetText(17) + c.Space() + c.TextTimer((float)(states[i].current / states[i].coof), true);
                                     if (i == 1 && darkness)
                                         states[i].about += "\n" + Localization.GetText(18) + "\n" + Localization.GetText((c.cTime != 0) ? 20 : 19);
                                 }
@@ -472,7 +472,7 @@ public class Player : MonoBehaviour
                             {
                                 // Time to fill is the gap to the limit over the restoring rate,
                                 // doubled while a fed pet is present.
-                                states[i].about += Localization.GetText(21) + "\n" + c.TextTimer((c.diffLevels[c.data.l].limit - states[i].current) / (-states[i].coof * ((i == 2 && AnimalX2()) ? 2 : 1)), true);
+                                states[i].about += Localization.GetText(21) + "\n" + c.TextTimer((float)((c.diffLevels[c.data.l].limit - states[i].current) / (-states[i].coof * ((i == 2 && AnimalX2()) ? 2 : 1))), true);
                                 if (i == 1 && !darkness)
                                     states[i].about += "\n" + Localization.GetText(22) + "\n" + Localization.GetText((c.cTime != 0) ? 24 : 23);
                             }
@@ -497,14 +497,14 @@ public class Player : MonoBehaviour
     }
     public virtual int Percent(PlayerState v)
     {
-        return (int)Mathf.Round(v.current / (c.diffLevels[c.data.l].limit / 100));
+        return (int)Mathf.Round((float)(v.current / (c.diffLevels[c.data.l].limit / 100)));
     }
     /// <summary>
     /// One percent of the current level's limit, e.g. limit 1000 gives 10.
     /// </summary>
     public virtual int Percent()
     {
-        return (int)Mathf.Round(c.diffLevels[c.data.l].limit / 100);
+        return (int)Mathf.Round((float)(c.diffLevels[c.data.l].limit / 100));
     }
     public virtual void GUICurrent()
     {

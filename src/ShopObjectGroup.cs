@@ -15,7 +15,7 @@ public class ShopObjectGroup : MonoBehaviour
     public ShopObjectGroup()
     {
         this.child = -1;
-        this.message = "SetPillow";
+        this.message = "PillowSet";
         this.hideUse = true;
         this.ySide = 6;
         this.first = true;

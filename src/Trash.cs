@@ -18,7 +18,7 @@ public class Trash : MonoBehaviour
 
     public virtual void Start()
     {
-        co.guiRender = GUIRenderer;
+        co.guiRender = new GUIRendererCallable(this);
         // The trash mesh and its click object are shown only while c.data.t is nonzero.
         StartCoroutine(TrashStat(c.data.t != 0));
     }
@@ -84,6 +84,25 @@ public class Trash : MonoBehaviour
 
     public virtual void Main()
     {
+    }
+
+    /// <summary>
+    /// Wraps GUIRenderer so the click object can call it with the menu corner as its argument.
+    /// </summary>
+    private sealed class GUIRendererCallable : ICallable
+    {
+        private readonly Trash owner;
+
+        public GUIRendererCallable(Trash owner)
+        {
+            this.owner = owner;
+        }
+
+        public object Call(object[] args)
+        {
+            owner.GUIRenderer((Vector2)args[0]);
+            return null;
+        }
     }
 
     /// <summary>

@@ -48,6 +48,27 @@ public partial class TrashGame : MonoBehaviour
 		}
 	}
 
+	public virtual void StartTrashGame(int v)
+	{
+		// 1 starts the game with the arrow hint shown until the first throw; 0 ends it and the fan
+		// goes back to its own speed.
+		firstMove = v == 1;
+		fmTimer = 0f;
+		if (v == 0)
+		{
+			c.fan["ventilator"].speed = 1f;
+		}
+	}
+
+	public virtual void OnTriggerEnter(Collider v)
+	{
+		// A paper that lands in the bin counts a point.
+		if (v.GetComponent(typeof(Paper)) != null)
+		{
+			GameCont.use.Hit();
+		}
+	}
+
 	public virtual void HideArrow()
 	{
 		firstMove = false;
