@@ -65,14 +65,22 @@ public class Driver
     /// <summary>Touches the button drawn with this text (or image name), or "#N" for button N of the screen listing.</summary>
     public bool Press(string what)
     {
-        var buttons = GUI.Drawn.Where(d => d.kind == "button").ToList();
-        GUI.Draw b = what.StartsWith("#") && int.TryParse(what.Substring(1), out int n) ? buttons.ElementAtOrDefault(n - 1)
-            : buttons.FirstOrDefault(d => Label(d) == what) ?? buttons.FirstOrDefault(d => what.Length > 0 && Label(d).StartsWith(what));
+        // A window slides in before its buttons are drawn: wait for the button up to a second.
+        for (int i = 0; i < 30 && Find(what) == null && Running; i++) Engine.Frame(Step);
+        GUI.Draw b = Find(what);
         if (b == null) return false;
         GUI.Tap(new Vector2(b.rect.x + b.rect.width / 2, b.rect.y + b.rect.height / 2));
         Engine.Frame(Step);
         Engine.Frame(Step);
         return true;
+    }
+
+    static GUI.Draw Find(string what)
+    {
+        var buttons = GUI.Drawn.Where(d => d.kind == "button").ToList();
+        GUI.Draw b = what.StartsWith("#") && int.TryParse(what.Substring(1), out int n) ? buttons.ElementAtOrDefault(n - 1)
+            : buttons.FirstOrDefault(d => Label(d) == what) ?? buttons.FirstOrDefault(d => what.Length > 0 && Label(d).StartsWith(what));
+        return b;
     }
 
     public void Type(string text)

@@ -12,8 +12,9 @@ public class Play : Driver
     static Play()
     {
         UnityEngine.Debug.echo = false;
-        // No request leaves the machine: without the server stand-in, requests fail as offline.
-        if (Environment.GetEnvironmentVariable("http_proxy") == null) Environment.SetEnvironmentVariable("http_proxy", "http://127.0.0.1:9");
+        // The game's requests go to the server stand-in on this machine.
+        var server = GameServer.Start(new[] { "0" });
+        Environment.SetEnvironmentVariable("http_proxy", "http://127.0.0.1:" + ((System.Net.IPEndPoint)server.LocalEndpoint).Port);
     }
 
     public Play() : base(Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid() + ".json")) { }
