@@ -12,6 +12,7 @@ public static class Program
         {
             if (args[i] == "--prefs") prefs = args[i + 1];
             else if (args[i] == "--seed") UnityEngine.Random.InitState(int.Parse(args[i + 1]));
+            else if (args[i] == "--time") Scenes.ForceTime = args[i + 1] == "day" ? 0 : args[i + 1] == "night" ? 1 : -1;
             else if (args[i] == "--platform") Application.platform = Enum.Parse<RuntimePlatform>(args[i + 1]);
         }
         var d = new Driver(prefs);

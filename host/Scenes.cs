@@ -10,6 +10,9 @@ using UnityStandIn;
 
 public static class Scenes
 {
+    /// <summary>Cont.cTime of the scene: -1 follows the clock, 0 is always day, 1 always night.</summary>
+    public static int ForceTime = -1;
+
     public static void Register()
     {
         UnityEngine.SceneManagement.SceneManager.AddScene("Loading", LoadingScene);
@@ -49,6 +52,7 @@ public static class Scenes
 
     static ChildEvent Answer(int nameNum, string message, int messageNum = 0, int money = 0, int endEvent = 0) =>
         new ChildEvent { nameNum = nameNum, message = message, messageNum = messageNum, money = money, endEvent = endEvent };
+    static ChildEvent Said(ChildEvent a, int answerNum) { a.answer = "-"; a.answerNum = answerNum; return a; }
     static ActionEvents Event(int nameNum, int textNum, params ChildEvent[] answers) =>
         new ActionEvents { @event = new MainEvent { nameNum = nameNum, textNum = textNum, answer = answers } };
     static MenuAction2 Entry(int nameNum, string message = "", int messageNum = -1, int eventsNum = 0, GameObject controller = null) =>
@@ -406,7 +410,7 @@ public static class Scenes
             new Times { name = "Day", lights = new[] { sun }, intensity = new[] { new Vector2(0.2f, 1) }, hours = new Vector2(6, 20), dirLight = new Color(0.8f, 0.8f, 0.8f), objs = new GameObject[0], winMaterial = Mat("windowDay"), guiColor = Color.white },
             new Times { name = "Night", lights = new[] { moon }, intensity = new[] { new Vector2(0.1f, 0.3f) }, dirLight = new Color(0.2f, 0.2f, 0.3f), objs = new GameObject[0], winMaterial = Mat("windowNight"), guiColor = new Color(0.8f, 0.8f, 0.9f) },
         };
-        c.cTime = -1;
+        c.cTime = ForceTime;
 
         // pets
         GameObject Pet(string name, int[] poses, string message)
@@ -578,13 +582,13 @@ public static class Scenes
             new MainEventWithConditions { nameNum = nameNum, textNum = textNum, door = doorLoan, loan = doorLoan, additionCondition = condition, answer = answers, minMoney = answers.Max(a => a.money) };
         events.events = new[]
         {
-            Ev(251, 252, true, 0, Answer(253, "LoanYes", 0, 100), Answer(254, "LoanNo", 0)),
-            Ev(255, 256, true, 0, Answer(253, "LoanYes", 1, 500), Answer(254, "LoanNo", 1)),
-            Ev(257, 258, false, 0, Answer(261, "", 0, -100, 2)),
-            Ev(262, 275, false, 1, Answer(279, "OpenWindow", 0, 0, 3), Answer(254, "", 0, 0, 3)),
-            Ev(281, 282, false, 2, Answer(283, "RollGift", 0, 0, 4)),
-            Ev(284, 285, false, 4, Answer(226, "CoffeeShop", 0, 300, 5), Answer(224, "", 0, 0, 5)),
-            Ev(286, 287, false, 3, Answer(288, "Spice"), Answer(289, "", 0, 0, 6)),
+            Ev(251, 252, true, 0, Said(Answer(253, "LoanYes", 0, 100), 369), Said(Answer(254, "LoanNo", 0), 372)),
+            Ev(255, 256, true, 0, Said(Answer(253, "LoanYes", 1, 500), 369), Said(Answer(254, "LoanNo", 1), 372)),
+            Ev(257, 258, false, 0, Said(Answer(261, "", 0, -100, 2), 373)),
+            Ev(262, 275, false, 1, Answer(279, "OpenWindow", 0, 0, 3), Answer(254, "Back", 0, 0, 3)),
+            Ev(281, 282, false, 2, Said(Answer(283, "RollGift", 0, 0, 4), 364)),
+            Ev(284, 285, false, 4, Said(Answer(226, "CoffeeShop", 0, 300, 5), 367), Answer(224, "Back", 0, 0, 5)),
+            Ev(286, 287, false, 3, Said(Answer(288, "Spice"), 368), Answer(289, "Back", 0, 0, 6)),
         };
 
         group.itemNum = 0;

@@ -19,9 +19,9 @@ public class NewGameTests
         Assert.Equal("Bob", Play.Data.name);
         Assert.Equal(2, Play.Data.l);
         var s = Play.C.player.states;
-        Assert.InRange(s[0].current, 43200 - 5, 43200);
-        Assert.InRange(s[1].current, 32400 - 5, 32400);
-        Assert.InRange(s[2].current, 21600 - 5, 21600);
+        Assert.InRange(s[0].current, 43200 - 20, 43200);
+        Assert.InRange(s[1].current, 32400 - 20, 32400);
+        Assert.InRange(s[2].current, 21600 - 20, 21600);
         double before = s[0].current;
         p.Wait(2);
         Assert.True(s[0].current < before);

@@ -17,22 +17,41 @@ public class Play : Driver
         Environment.SetEnvironmentVariable("http_proxy", "http://127.0.0.1:" + ((System.Net.IPEndPoint)server.LocalEndpoint).Port);
     }
 
-    public Play() : base(Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid() + ".json")) { }
+    public Play(int time = 0) : base(Prefs(time)) { }
+
+    static string Prefs(int time)
+    {
+        // Day by default, and a fixed seed: the day's first event is then "Stuffy", declined in NewLife.
+        Scenes.ForceTime = time;
+        UnityEngine.Random.InitState(2);
+        return Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid() + ".json");
+    }
 
     public static Cont C => Cont.use;
     public static GameData Data => Cont.use.data;
     public string Text => Screen();
 
     /// <summary>A new game: name typed, pages read, the difficulty chosen.</summary>
-    public static Play NewLife(string name = "Ann", string level = "Normal")
+    public static Play NewLife(string name = "Ann", string level = "Normal", int time = 0)
     {
-        var p = new Play();
+        var p = new Play(time);
         p.Wait(2);
         p.Type(name);
         p.Press("Next"); p.Press("Next"); p.Press("Next");
         p.Press(level);
+        p.Wait(11);
+        p.Must("Refuse");
         p.Wait(0.5f);
         return p;
+    }
+
+    /// <summary>Opens an object's menu and walks down its rows.</summary>
+    public void Menu(string obj, params string[] rows)
+    {
+        Assert.True(TapObject(obj));
+        Wait(2);
+        foreach (string r in rows) Must(r);
+        Wait(0.5f);
     }
 
     public void Must(string button) => Assert.True(Press(button), "no button " + button + " on:\n" + Text);
