@@ -13,19 +13,43 @@ public class Driver
     static bool registered;
     Vector2 last = new Vector2(540, 960);
 
+    DateTime realMark = DateTime.Now;
+    float gameMark;
+
     public Driver(string prefs)
     {
         if (!registered) { Scenes.Register(); registered = true; }
+        UnityEngine.SceneManagement.SceneManager.BeforeLoad = Realign;
         PlayerPrefs.Path = prefs;
         Launch();
+    }
+
+    /// <summary>
+    /// Game time runs faster than the machine's clock: before a scene loads, the saved date is moved
+    /// back by the difference, as if the game time had really passed.
+    /// </summary>
+    void Realign() => ShiftDate(-((Time.time - gameMark) - (DateTime.Now - realMark).TotalSeconds));
+
+    void ShiftDate(double seconds)
+    {
+        realMark = DateTime.Now; gameMark = Time.time;
+        string[] d = PlayerPrefs.GetString("date").Split(';');
+        if (d.Length < 5) return;
+        int[] n = d.Take(5).Select(int.Parse).ToArray();
+        DateTime date = new DateTime(n[0], 1, 1, n[2], n[3], n[4]).AddDays(n[1] - 1).AddSeconds(seconds);
+        PlayerPrefs.SetString("date", date.Year + ";" + date.DayOfYear + ";" + date.Hour + ";" + date.Minute + ";" + date.Second + ";");
     }
 
     /// <summary>Starts the app: scene 0, as a fresh process would.</summary>
     public void Launch()
     {
         Engine.Reset();
+        realMark = DateTime.Now; gameMark = 0;
         UnityEngine.SceneManagement.SceneManager.LoadScene(0);
         Engine.Frame(0);
+        // Scene "Loading" hands over to "Main" by itself; run until Main has started.
+        for (int i = 0; i < 90 && UnityEngine.SceneManagement.SceneManager.GetActiveScene().name != "Main"; i++) Engine.Frame(Step);
+        Engine.Frame(Step);
     }
 
     public bool Running => !Engine.QuitRequested;
@@ -129,13 +153,7 @@ public class Driver
     public void Away(double seconds)
     {
         Quit();
-        string[] d = PlayerPrefs.GetString("date").Split(';');
-        if (d.Length >= 5)
-        {
-            int[] n = d.Take(5).Select(int.Parse).ToArray();
-            DateTime date = new DateTime(n[0], 1, 1, n[2], n[3], n[4]).AddDays(n[1] - 1).AddSeconds(-seconds);
-            PlayerPrefs.SetString("date", date.Year + ";" + date.DayOfYear + ";" + date.Hour + ";" + date.Minute + ";" + date.Second + ";");
-        }
+        ShiftDate(-((Time.time - gameMark) - (DateTime.Now - realMark).TotalSeconds) - seconds);
         Launch();
     }
 

@@ -201,6 +201,8 @@ namespace UnityEngine.SceneManagement
         static readonly List<(string name, Action build)> scenes = new List<(string, Action)>();
         static int active = -1, pending = -1;
         static AsyncOperation asyncLoad;
+        /// <summary>Driver: runs when a scene is about to be built, after the old one is gone.</summary>
+        public static Action BeforeLoad;
         /// <summary>Driver: registers the builder of the scene with the next build index.</summary>
         public static void AddScene(string name, Action build) { scenes.Add((name, build)); }
         public static Scene GetActiveScene() => active < 0 ? new Scene { name = "", buildIndex = -1 } : new Scene { name = scenes[active].name, buildIndex = active };
@@ -220,6 +222,7 @@ namespace UnityEngine.SceneManagement
             pending = -1;
             asyncLoad = null;
             Engine.Unload();
+            BeforeLoad?.Invoke();
             active = index;
             Time.LevelLoaded();
             Engine.BuildScene(scenes[index].build);
