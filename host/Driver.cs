@@ -78,7 +78,16 @@ public class Driver
         GameObject g = Engine.Objects.FirstOrDefault(o => o.name == name);
         Camera cam = Camera.main;
         if (g == null || cam == null) return false;
-        Vector3 s = cam.WorldToScreenPoint(g.transform.position);
+        // Aim at a part of the object that nothing in front of it hides, as a user would.
+        var box = g.GetComponent<BoxCollider>();
+        Vector3 half = box != null ? Vector3.Scale(g.transform.lossyScale, box.size) * 0.4f : Vector3.zero;
+        Vector3 centre = box != null ? g.transform.TransformPoint(box.center) : g.transform.position;
+        Vector3 s = cam.WorldToScreenPoint(centre);
+        foreach (var k in new[] { (0, 0), (1, 1), (-1, 1), (1, -1), (-1, -1), (0, 1), (0, -1), (1, 0), (-1, 0) })
+        {
+            Vector3 p = cam.WorldToScreenPoint(centre + new Vector3(half.x * k.Item1, half.y * k.Item2, 0));
+            if (Physics.Raycast(cam.ScreenPointToRay(p), out RaycastHit hit) && hit.collider.gameObject == g) { s = p; break; }
+        }
         Tap(s.x, UnityEngine.Screen.height - s.y);
         return true;
     }

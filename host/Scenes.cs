@@ -122,7 +122,7 @@ public static class Scenes
         var cam = camObj.AddComponent<CameraCont>();
         cam.camScroll = CameraScroll.x; cam.camLimit = new Vector2(-3, 3);
         cam.layers = new LayerMask[] { 1, 2 };
-        cam.shopRotation = Enumerable.Range(0, 4).Select(i => new ShopRotation { pos = new Vector3(-1.5f, 1.2f, -7.5f), rot = Vector3.zero }).ToArray();
+        cam.shopRotation = Enumerable.Range(0, 4).Select(i => new ShopRotation { pos = new Vector3(-1.6f, 1.2f, -8), rot = Vector3.zero }).ToArray();
         var nv = camObj.AddComponent<Light>(); nv.enabled = false;
         c.nightVision = nv;
         var nvLight = Obj("NightVisionLight", camObj.transform).AddComponent<Light>(); nvLight.enabled = false;
@@ -134,7 +134,7 @@ public static class Scenes
         // player
         var playerObj = Obj("Player", null, new Vector3(0, 0.97f, -5));
         playerObj.tag = "Player";
-        Box(playerObj, new Vector3(0.8f, 1.9f, 0.4f), "Player");
+        Box(playerObj, new Vector3(0.5f, 1.9f, 0.3f), "Player");
         var player = playerObj.AddComponent<Player>();
         player.c = c; c.player = player;
         player.a = Anim(playerObj, ("idle", 1), ("throw", 0.6f), ("walk", 1), ("sit", 1), ("type", 1), ("browse", 1), ("eat", 1),
@@ -144,8 +144,8 @@ public static class Scenes
         {
             new PlayerSetting { name = "Idle", anim = A("idle", "throw"), coofGShift = 1 },
             new PlayerSetting { name = "Walk", anim = A("walk"), coofGShift = 1 },
-            new PlayerSetting { name = "PC", anim = A("sit", "type", "browse", "eat"), staticPos = new Vector3(-2, 0.97f, -6), coofGShift = 1, guiCurrect = new Vector2(0, 0.85f) },
-            new PlayerSetting { name = "Bed", anim = A("sleep"), staticPos = new Vector3(2.5f, 0.97f, -6.5f), coofGShift = -1, guiCurrect = new Vector2(0, 2.1f) },
+            new PlayerSetting { name = "PC", anim = A("sit", "type", "browse", "eat"), staticPos = new Vector3(-1.2f, 0.97f, -5.6f), coofGShift = 1, guiCurrect = new Vector2(0, 0.85f) },
+            new PlayerSetting { name = "Bed", anim = A("sleep"), staticPos = new Vector3(1.4f, 0.97f, -6.2f), coofGShift = -1, guiCurrect = new Vector2(0, 2.1f) },
             new PlayerSetting { name = "Dead", anim = A("dead"), coofGShift = 1 },
             new PlayerSetting { name = "Pet", anim = A("idle", "catStroke", "catPlay", "catHold", "dogFetch", "dogTug"), coofGShift = 1 },
         };
@@ -192,10 +192,10 @@ public static class Scenes
         win.co = wco;
 
         // PC with the desk lamp
-        var pcObj = Obj("PC", room.transform, new Vector3(-2.5f, 1, -6.5f));
-        Box(pcObj, new Vector3(1.2f, 1, 0.8f));
+        var pcObj = Obj("PC", room.transform, new Vector3(-1.6f, 1.1f, -6.2f));
+        Box(pcObj, new Vector3(1.2f, 0.6f, 0.8f));
         var pcCo = Click(pcObj, c, 113, 2,
-            Row<MainActions>(1, playerObj), Row<MainActions>(2, playerObj), Row<MainActions>(4, ctrl), Row<MainActions>(5, ctrl, "UseSpice"), Row<MainActions>(6, null, "", -1, "LampTurn"));
+            Row<MainActions>(1, playerObj), Row<MainActions>(2, playerObj), Row<MainActions>(4, ctrl, "", 0), Row<MainActions>(5, ctrl, "UseSpice"), Row<MainActions>(6, null, "", -1, "LampTurn"));
         pcCo.nootropNum = 2;
         pcCo.actions[0].nextSelect = 1; pcCo.actions[1].nextSelect = 1; pcCo.actions[2].nextSelect = 1;
         pcCo.actions[0].actions = new[]
@@ -248,7 +248,7 @@ public static class Scenes
         pc.item[5].message = "ClothesAction"; pc.item[5].cont = ctrl;
         pc.item[6].message = "WallpaperSelect"; pc.item[6].cont = ctrl;
         pc.item[7].diffCUse = -1; pc.item[8].diffCUse = -1;
-        var pcChair = Obj("Chairs", room.transform, new Vector3(-2, 0.5f, -6));
+        var pcChair = Obj("Chairs", room.transform, new Vector3(-1.2f, 0.5f, -5.8f));
         c.chairsSet = new[]
         {
             new ItemSettingsCoofObj { name = "Stool", coof = 1, obj = Obj("Stool", pcChair.transform) },
@@ -256,8 +256,8 @@ public static class Scenes
         };
 
         // bed with the bed lamp and the pillow on it
-        var bedObj = Obj("Bed", room.transform, new Vector3(3, 0.5f, -7));
-        Box(bedObj, new Vector3(2, 0.8f, 1.4f));
+        var bedObj = Obj("Bed", room.transform, new Vector3(1.6f, 0.5f, -6.8f));
+        Box(bedObj, new Vector3(1.6f, 0.8f, 1.2f));
         var bedCo = Click(bedObj, c, 114, 3, Row<MainActions>(44), Row<MainActions>(47, null, "", -1, "", 3), Row<MainActions>(48, null, "", -1, "LampTurn"));
         bedCo.actions[0].nextSelect = 1;
         bedCo.actions[0].actions = new[] { Row<ChildAction>(45, ctrl, "PillowRotate"), Row<ChildAction>(46, ctrl, "PillowRemove") };
@@ -271,21 +271,21 @@ public static class Scenes
             new ItemSettingsCoofTexs { name = "Soft", coof = 1, tex = Texs("pillowSoft", "pillowSoftFlipped") },
             new ItemSettingsCoofTexs { name = "Orthopedic", coof = 1.5f, tex = Texs("pillowOrtho", "pillowOrthoFlipped") },
         };
-        c.pillows = new[] { Obj("Pillow", bedObj.transform, default, false), Obj("SparePillow1", room.transform, new Vector3(3.5f, 0.3f, -3), false), Obj("SparePillow2", room.transform, new Vector3(3.5f, 0.5f, -3), false) };
+        c.pillows = new[] { Obj("Pillow", bedObj.transform, default, false), Obj("SparePillow1", room.transform, new Vector3(2.6f, 0.3f, -3.2f), false), Obj("SparePillow2", room.transform, new Vector3(2.6f, 0.5f, -3.2f), false) };
         foreach (var p in c.pillows) Mesh(p);
 
         // pillow pile: its rows are written by the game's own ShopObjectGroup.SetOptions, as the editor did
-        var pile = Obj("PillowPile", room.transform, new Vector3(3.6f, 0.4f, -3));
+        var pile = Obj("PillowPile", room.transform, new Vector3(2.6f, 0.4f, -3.2f));
         Box(pile, new Vector3(0.8f, 0.8f, 0.8f));
         var group = pile.AddComponent<ShopObjectGroup>();
         var pileCo = Click(pile, c, 83, 0);
-        pileCo.customTarget = new Vector3(3, 0.97f, -3.6f);
+        pileCo.customTarget = new Vector3(2.2f, 0.97f, -3.7f);
 
         // door and hallway
-        var doorObj = Obj("Door", room.transform, new Vector3(-3.6f, 1.1f, -2.2f));
+        var doorObj = Obj("Door", room.transform, new Vector3(3.0f, 1.1f, -2.2f));
         Box(doorObj, new Vector3(1, 2.2f, 0.2f));
         var doorCo = Click(doorObj, c, 49, 0, Row<MainActions>(50, ctrl, "SetRoom", 1));
-        doorCo.customTarget = new Vector3(-3.4f, 0.97f, -2.8f);
+        doorCo.customTarget = new Vector3(2.6f, 0.97f, -2.8f);
         var door = doorObj.AddComponent<Door>(); door.cc = doorCo; door.a = Anim(doorObj, ("open", 0.5f), ("close", 0.5f));
         c.door = door;
         var hallFloor = Obj("HallFloor", hall.transform, new Vector3(0, -0.05f, -5));
@@ -302,7 +302,7 @@ public static class Scenes
         backCo.customTarget = new Vector3(18, 0.97f, -2.8f); backCo.goLimitX = new Vector2(15, 25);
 
         // light switch, night light, power box
-        var switchObj = Obj("LightSwitch", room.transform, new Vector3(-2.9f, 1.3f, -2));
+        var switchObj = Obj("LightSwitch", room.transform, new Vector3(-2.4f, 1.3f, -2));
         Box(switchObj, new Vector3(0.3f, 0.3f, 0.2f));
         Click(switchObj, c, 115, 0).go = false;
         var ceiling = switchObj.AddComponent<lampTurn>();
@@ -310,10 +310,10 @@ public static class Scenes
         var nightLamp = Obj("NightLight", room.transform).AddComponent<lampTurn>();
         nightLamp.main = false; nightLamp.lightObj = Obj("NightGlow", room.transform); nightLamp.lampMesh = Mesh(Obj("NightLamp", room.transform));
         c.lTurn = new[] { ceiling, nightLamp };
-        var boxObj = Obj("Switchbox", room.transform, new Vector3(-3.7f, 1.6f, -4));
+        var boxObj = Obj("Switchbox", room.transform, new Vector3(-3.0f, 1.6f, -3.5f));
         Box(boxObj, new Vector3(0.2f, 0.5f, 0.4f));
         var boxCo = Click(boxObj, c, 62, 0, Row<MainActions>(66, ctrl, "SwitchBox", 0));
-        boxCo.customTarget = new Vector3(-3.2f, 0.97f, -4);
+        boxCo.customTarget = new Vector3(-2.6f, 0.97f, -3.5f);
         boxObj.AddComponent<Switchbox>().co = boxCo;
 
         // rubbish bin
@@ -329,8 +329,8 @@ public static class Scenes
         c.posters = new Poster[2];
         for (int i = 0; i < 2; i++)
         {
-            var pObj = Obj("Poster" + i, room.transform, new Vector3(-2 + i * 3, 2, -1.9f));
-            Box(pObj, new Vector3(0.8f, 1, 0.1f), null);
+            var pObj = Obj("Poster" + i, room.transform, new Vector3(-2.2f + i * 1.3f, 2.1f, -1.9f));
+            Box(pObj, new Vector3(0.7f, 0.8f, 0.1f), null);
             var p = pObj.AddComponent<Poster>();
             p.r = Mesh(pObj); p.num = i; p.lightObj = Sprite(Obj("Glow", pObj.transform), "glow");
             c.posters[i] = p;
@@ -338,24 +338,24 @@ public static class Scenes
         c.figures = new Figure[2];
         for (int i = 0; i < 2; i++)
         {
-            var fObj = Obj("Figure" + i, room.transform, new Vector3(-3.5f + i * 0.4f, 1.8f, -2.3f));
+            var fObj = Obj("Figure" + i, room.transform, new Vector3(-2.9f + i * 0.4f, 1.8f, -2.3f));
             var f = fObj.AddComponent<Figure>();
             f.r = fObj.AddComponent<SpriteRenderer>(); f.cm = fObj.AddComponent<CameraRotation>(); f.cm.CameraRotate = true;
             c.figures[i] = f;
         }
         c.figureSprites = new[] { Spr("robot"), Spr("dragon") };
         c.aquarium = Obj("Aquarium", room.transform, new Vector3(1.8f, 1, -2.3f), false);
-        c.eatBag = Obj("EatBag", room.transform, new Vector3(-1.9f, 0.9f, -6.2f), false);
+        c.eatBag = Obj("EatBag", room.transform, new Vector3(-1.4f, 0.9f, -5.8f), false);
         string[] dishes = { "noodles", "pizza", "sushi", "burger", "steak" };
         int[] prices = { 30, 50, 80, 150, 300 }, trashes = { 10, 15, 15, 20, 25 };
         c.eats = Enumerable.Range(0, 5).Select(i =>
         {
-            var e = Obj(dishes[i], room.transform, new Vector3(-2.2f, 0.95f, -6.2f), false);
+            var e = Obj(dishes[i], room.transform, new Vector3(-1.8f, 0.95f, -5.8f), false);
             Sprite(e, dishes[i]); Box(e, new Vector3(0.3f, 0.2f, 0.3f), null);
             e.AddComponent<eat>();
             return new EatClass { name = dishes[i], price = prices[i], trash = trashes[i], obj = e };
         }).ToArray();
-        var coffee = Obj("CoffeeMachine", room.transform, new Vector3(-3.3f, 1, -6.8f), false);
+        var coffee = Obj("CoffeeMachine", room.transform, new Vector3(-2.4f, 1, -6.4f), false);
         Box(coffee, new Vector3(0.4f, 0.5f, 0.4f), null);
         coffee.AddComponent<eat>().coffee = true;
         c.specialObjects = new[] { Obj("Pumpkin", room.transform, default, false), Obj("NewYearTree", room.transform, default, false), coffee };
@@ -370,12 +370,12 @@ public static class Scenes
             new ItemBuy { nameNum = 339, price = 0 }, new ItemBuy { nameNum = 340, price = 200, donateNum = 0 }, new ItemBuy { nameNum = 343, price = 500, donateNum = 0 },
             new ItemBuy { nameNum = 344, price = 0 }, new ItemBuy { nameNum = 346, price = 1000, donateNum = 0 }, new ItemBuy { nameNum = 348, price = 0, donateNum = 9 },
         };
-        var wardrobe = Obj("Wardrobe", room.transform, new Vector3(3.6f, 1.2f, -5));
-        Box(wardrobe, new Vector3(0.6f, 2.2f, 1.2f));
-        Click(wardrobe, c, 152, 0, Row<MainActions>(152, ctrl, "ClothesAction")).customTarget = new Vector3(3, 0.97f, -5);
+        var wardrobe = Obj("Wardrobe", room.transform, new Vector3(3.0f, 1.2f, -4.5f));
+        Box(wardrobe, new Vector3(0.6f, 2.2f, 1.0f));
+        Click(wardrobe, c, 152, 0, Row<MainActions>(152, ctrl, "ClothesAction")).customTarget = new Vector3(2.4f, 0.97f, -4.5f);
 
         // clock, fan, lamp swing, fps, the window's clouds
-        var clockObj = Obj("Clock", room.transform, new Vector3(2.2f, 2.3f, -1.9f));
+        var clockObj = Obj("Clock", room.transform, new Vector3(1.9f, 2.6f, -1.9f));
         Box(clockObj, new Vector3(0.4f, 0.4f, 0.1f), null); Mesh(clockObj);
         var clk = clockObj.AddComponent<clock>();
         clk.c = c; clk.t = ctrl.GetComponent<TimeCont>(); clk.earth = Tex("earthDay");
@@ -421,7 +421,7 @@ public static class Scenes
             an.a = Anim(g, ("walk", 1), ("sit", 2), ("lie", 3), ("pose1", 2), ("pose2", 2), ("pose3", 2));
             an.playerMessage = message;
             an.num = message == "Cat" ? 0 : 1;
-            an.posMin = new Vector2(-3, -6); an.posMax = new Vector2(3, -3);
+            an.posMin = new Vector2(-2, -5); an.posMax = new Vector2(2, -3);
             an.allSprite = new[] { Sprite(g, name) };
             an.otherLayerObject = bedObj.transform;
             var settings = new List<AnimalSetting>
@@ -484,13 +484,13 @@ public static class Scenes
         c.games = games;
 
         // the player's surroundings that face the camera or keep it out of the corner
-        var bypass = Obj("Corner", room.transform, new Vector3(-3, 1, -3));
-        Box(bypass, new Vector3(2, 2, 2), null, true);
+        var bypass = Obj("Corner", room.transform, new Vector3(-3.2f, 1, -2.3f));
+        Box(bypass, new Vector3(0.6f, 2, 0.6f), null, true);
         bypass.AddComponent<PlayerBypass>();
         var title = Obj("PlayerTitle", playerObj.transform, new Vector3(0, 1.2f, 0));
         title.AddComponent<PlayerTitle>().player = playerObj.transform;
-        var info = Obj("Diploma", room.transform, new Vector3(-0.5f, 2.2f, -1.9f));
-        Box(info, new Vector3(0.5f, 0.4f, 0.1f), null);
+        var info = Obj("Diploma", room.transform, new Vector3(-0.2f, 1.2f, -1.9f));
+        Box(info, new Vector3(0.4f, 0.3f, 0.1f), null);
         var ci = info.AddComponent<ClickInfo>(); ci.titleNum = 362; ci.textNum = 363;
 
         // rooms

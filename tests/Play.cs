@@ -54,5 +54,15 @@ public class Play : Driver
         Wait(0.5f);
     }
 
+    /// <summary>The shop's tab sequence opens the cheat list; runs one cheat and leaves the shop.</summary>
+    public void Cheat(string cheat)
+    {
+        Menu("PC", "Leisure", "Shop");
+        Wait(1);
+        foreach (char k in "11211212122") Must(k == '1' ? "Purchased" : "Ordered");
+        Must(cheat);
+        for (int i = 0; i < 4 && Cont.use.shop; i++) { Must("Back"); Wait(1); }
+    }
+
     public void Must(string button) => Assert.True(Press(button), "no button " + button + " on:\n" + Text);
 }
