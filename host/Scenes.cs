@@ -235,14 +235,14 @@ public static class Scenes
         MainItem Cat(int nameNum, float leadTime, params ShopItem[] items) => new MainItem { nameNum = nameNum, tex = Tex("category" + nameNum), leadTime = leadTime, item = items };
         pc.item = new[]
         {
-            Cat(290, 7200, Item(318, 300), Item(319, 600)),
-            Cat(293, 3600, Item(321, 100, "posterSpace"), Item(322, 150, "posterCat")),
+            Cat(290, 43200, Item(318, 300), Item(319, 600)),
+            Cat(293, 17280, Item(321, 100, "posterSpace"), Item(322, 150, "posterCat")),
             Cat(296, 86400, Item(323, 2000), Item(330, 5000), Item(331, 15000)),
-            Cat(297, 3600, Item(332, 0), Item(333, 400)),
-            Cat(298, 7200, Item(334, 1500)),
+            Cat(297, 17280, Item(332, 0), Item(333, 400)),
+            Cat(298, 43200, Item(334, 1500)),
             Cat(307, 0), Cat(309, 0),
-            Cat(316, 3600, Item(335, 0), Item(336, 200)),
-            Cat(317, 7200, Item(337, 0), Item(338, 800)),
+            Cat(316, 8640, Item(335, 0), Item(336, 200)),
+            Cat(317, 43200, Item(337, 0), Item(338, 800)),
         };
         pc.item[4].eventNum = 13; pc.item[4].price = 1500;
         pc.item[5].message = "ClothesAction"; pc.item[5].cont = ctrl;
@@ -262,6 +262,7 @@ public static class Scenes
         bedCo.actions[0].nextSelect = 1;
         bedCo.actions[0].actions = new[] { Row<ChildAction>(45, ctrl, "PillowRotate"), Row<ChildAction>(46, ctrl, "PillowRemove") };
         bedCo.actions[0].disableAction = false; bedCo.actions[1].disableAction = false; bedCo.actions[2].disableAction = false;
+        foreach (var r in bedCo.actions[0].actions) r.disableAction = false;
         var bed = bedObj.AddComponent<bed>(); bed.co = bedCo; bed.c = c; c.bed = bed;
         var bedLamp = bedObj.AddComponent<lamp>();
         bedLamp.co = bedCo; bedLamp.saveNum = 0; bedLamp.actionNum = 2; bedLamp.lightObj = Obj("BedLight", bedObj.transform, default, false);

@@ -61,6 +61,12 @@ public class Play : Driver
         Wait(1);
         foreach (char k in "11211212122") Must(k == '1' ? "Purchased" : "Ordered");
         Must(cheat);
+        LeaveShop();
+    }
+
+    public void LeaveShop()
+    {
+        Wait(1);
         for (int i = 0; i < 4 && Cont.use.shop; i++) { Must("Back"); Wait(1); }
     }
 

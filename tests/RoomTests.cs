@@ -1,0 +1,65 @@
+using Xunit;
+
+public class RoomTests
+{
+    /// <summary>Buys a shop item with the money the cheat gives, and lets it arrive at the door.</summary>
+    static void BuyAndReceive(Play p, string category, string item)
+    {
+        p.Cheat("+500₽");
+        p.Menu("PC", "Leisure", "Shop");
+        p.Wait(1);
+        p.Must(category);
+        p.Must(item);
+        p.Must("Buy");
+        p.Must("Buy");
+        p.Must("Back");
+        p.LeaveShop();
+        p.Wait(2);
+    }
+
+    [Fact]
+    public void SleepRestoresEnergyFiveTimesFasterAndWakingUndoesIt()
+    {
+        var p = Play.NewLife();
+        var energy = Play.C.player.states[1];
+        float rate = energy.coof;
+        Assert.True(p.TapObject("Bed"));
+        p.Wait(3);
+        Assert.Equal(3, Play.C.player.cAction2);
+        Assert.Equal(-5 * rate, energy.coof, 3);
+        double before = energy.current;
+        p.Wait(100, 1);
+        Assert.InRange(energy.current - before, 5 * rate * 100 - 10, 5 * rate * 100 + 10);
+        Assert.True(p.TapObject("Floor"));
+        p.Wait(3);
+        Assert.Equal(rate, energy.coof, 3);
+    }
+
+    [Fact]
+    public void ABoughtItemArrivesInUseWithTheCalmBonusAndAPillowTurnsAfterADayOfSleep()
+    {
+        var p = Play.NewLife("Ann", "Easy");
+        int money = Play.Data.money + 500;
+        BuyAndReceive(p, "category290", "item318");
+        Assert.Equal(money - 300, Play.Data.money);
+        Assert.True(Play.Data.shop[0].items[0].o);
+        p.Wait(43200, 10);
+        double calm = Play.C.player.states[2].current;
+        Assert.True(p.TapObject("Door"));
+        p.Wait(5);
+        Assert.True(Play.Data.shop[0].items[0].s, p.Text);
+        Assert.Equal(1, Play.Data.shop[0].cUse);
+        Assert.Contains("Calm: +5%", p.Text);
+        Assert.InRange(Play.C.player.states[2].current - calm, 0.05 * 172800 - 50, 0.05 * 172800);
+        p.Back();
+        Assert.True(p.TapObject("Bed"));
+        p.Wait(3);
+        p.Menu("Bed", "Pillow", "Turn over");
+        Assert.Contains("The pillow can be turned over in:", p.Text);
+        Assert.False(Play.Data.pillowBack);
+        p.Back();
+        p.Wait(86500, 10);
+        p.Menu("Bed", "Pillow", "Turn over");
+        Assert.True(Play.Data.pillowBack);
+    }
+}
