@@ -578,12 +578,12 @@ public static class Scenes
         foreach (var m in c.menuButtons) if (m.nextSelect == 0) m.resetMenu = true;
 
         events.testEvent = -1;
-        events.loans = new[] { new LoanOption { t = 3600, money = 100, win = 150, coof = 100 }, new LoanOption { t = 7200, money = 500, win = 700, coof = 50 } };
+        events.loans = new[] { new LoanOption { t = 3600, money = 50, win = 75, coof = 100 }, new LoanOption { t = 7200, money = 500, win = 700, coof = 50 } };
         MainEventWithConditions Ev(int nameNum, int textNum, bool doorLoan, int condition, params ChildEvent[] answers) =>
             new MainEventWithConditions { nameNum = nameNum, textNum = textNum, door = doorLoan, loan = doorLoan, additionCondition = condition, answer = answers, minMoney = answers.Max(a => a.money) };
         events.events = new[]
         {
-            Ev(251, 252, true, 0, Said(Answer(253, "LoanYes", 0, 100), 369), Said(Answer(254, "LoanNo", 0), 372)),
+            Ev(251, 252, true, 0, Said(Answer(253, "LoanYes", 0, 50), 369), Said(Answer(254, "LoanNo", 0), 372)),
             Ev(255, 256, true, 0, Said(Answer(253, "LoanYes", 1, 500), 369), Said(Answer(254, "LoanNo", 1), 372)),
             Ev(257, 258, false, 0, Said(Answer(261, "", 0, -100, 2), 373)),
             Ev(262, 275, false, 1, Answer(279, "OpenWindow", 0, 0, 3), Answer(254, "Back", 0, 0, 3)),

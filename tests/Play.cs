@@ -17,13 +17,13 @@ public class Play : Driver
         Environment.SetEnvironmentVariable("http_proxy", "http://127.0.0.1:" + ((System.Net.IPEndPoint)server.LocalEndpoint).Port);
     }
 
-    public Play(int time = 0) : base(Prefs(time)) { }
+    public Play(int time = 0, int seed = 2) : base(Prefs(time, seed)) { }
 
-    static string Prefs(int time)
+    static string Prefs(int time, int seed)
     {
         // Day by default, and a fixed seed: the day's first event is then "Stuffy", declined in NewLife.
         Scenes.ForceTime = time;
-        UnityEngine.Random.InitState(2);
+        UnityEngine.Random.InitState(seed);
         return Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid() + ".json");
     }
 
@@ -32,15 +32,15 @@ public class Play : Driver
     public string Text => Screen();
 
     /// <summary>A new game: name typed, pages read, the difficulty chosen.</summary>
-    public static Play NewLife(string name = "Ann", string level = "Normal", int time = 0)
+    public static Play NewLife(string name = "Ann", string level = "Normal", int time = 0, int seed = 2)
     {
-        var p = new Play(time);
+        var p = new Play(time, seed);
         p.Wait(2);
         p.Type(name);
         p.Press("Next"); p.Press("Next"); p.Press("Next");
         p.Press(level);
         p.Wait(11);
-        p.Must("Refuse");
+        if (seed == 2) p.Must("Refuse");
         p.Wait(0.5f);
         return p;
     }
