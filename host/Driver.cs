@@ -98,14 +98,27 @@ public class Driver
     /// <summary>Touches the button drawn with this text (or image name), or "#N" for button N of the screen listing.</summary>
     public bool Press(string what)
     {
-        // A window slides in before its buttons are drawn: wait for the button up to a second.
-        for (int i = 0; i < 30 && Find(what) == null && Running; i++) Engine.Frame(Step);
-        GUI.Draw b = Find(what);
-        if (b == null) return false;
-        GUI.Tap(new Vector2(b.rect.x + b.rect.width / 2, b.rect.y + b.rect.height / 2));
+        // A window slides in before its buttons are drawn, and panels slide aside: wait up to a
+        // second for the button to show with a point that no button drawn before it covers.
+        Vector2? at = null;
+        for (int i = 0; i < 30 && Running && (at = Free(Find(what))) == null; i++) Engine.Frame(Step);
+        if (at == null) return false;
+        GUI.Tap(at.Value);
         Engine.Frame(Step);
         Engine.Frame(Step);
         return true;
+    }
+
+    static Vector2? Free(GUI.Draw b)
+    {
+        if (b == null) return null;
+        var before = GUI.Drawn.TakeWhile(d => d != b).Where(d => d.kind == "button").ToList();
+        for (int i = 0; i < 25; i++)
+        {
+            var p = new Vector2(b.rect.x + b.rect.width * (0.5f + (i % 5 - 2) * 0.2f), b.rect.y + b.rect.height * (0.5f + (i / 5 - 2) * 0.2f));
+            if (!before.Any(d => d.rect.Contains(p))) return p;
+        }
+        return null;
     }
 
     static GUI.Draw Find(string what)

@@ -177,6 +177,8 @@ namespace UnityStandIn
             PhysicsWorld.Step(dt);
             Animation.StepAll(Time.deltaTime);
             iTween.StepAll(Time.deltaTime);
+            // Destroy is done after the update loop, before rendering and end-of-frame coroutines.
+            DestroyQueued();
             GUI.BeginFrame();
             foreach (MonoBehaviour m in Live().ToList())
                 if (m.enabled && m.gameObject.activeInHierarchy) Call(m, "OnGUI");
