@@ -129,9 +129,12 @@ public class Driver
         return b;
     }
 
+    /// <summary>Types into the text field on screen, or "#N TEXT" into field N when there are several.</summary>
     public void Type(string text)
     {
-        GUI.Type(text);
+        int field = 0;
+        if (text.StartsWith("#") && text.IndexOf(' ') > 1 && int.TryParse(text.Substring(1, text.IndexOf(' ') - 1), out int n)) { field = n - 1; text = text.Substring(text.IndexOf(' ') + 1); }
+        GUI.Type(text, field);
         Engine.Frame(Step);
         Engine.Frame(Step);
     }

@@ -29,7 +29,8 @@ public class Play : Driver
 
     public static Cont C => Cont.use;
     public static GameData Data => Cont.use.data;
-    public string Text => Screen();
+    /// <summary>The screen once a window that is sliding in has settled.</summary>
+    public string Text { get { Wait(0.5f); return Screen(); } }
 
     /// <summary>A new game: name typed, pages read, the difficulty chosen.</summary>
     public static Play NewLife(string name = "Ann", string level = "Normal", int time = 0, int seed = 2)

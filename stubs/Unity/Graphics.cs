@@ -166,15 +166,16 @@ namespace UnityEngine
         static List<Draw> current = new List<Draw>();
         static Vector2? tap;
         static string typed;
+        static int typedField, fieldCount;
         /// <summary>What the last finished frame drew.</summary>
         public static IReadOnlyList<Draw> Drawn { get; private set; } = new List<Draw>();
 
         /// <summary>Driver: a touch on the interface at a GUI point (top-left origin), read by the next frame's buttons.</summary>
         public static void Tap(Vector2 guiPoint) { tap = guiPoint; }
-        /// <summary>Driver: text typed into the next text field drawn.</summary>
-        public static void Type(string text) { typed = text; }
+        /// <summary>Driver: text typed into a text field of the next frame (0 = the first drawn).</summary>
+        public static void Type(string text, int field = 0) { typed = text; typedField = field; }
 
-        internal static void BeginFrame() { current = new List<Draw>(); color = Color.white; depth = 0; }
+        internal static void BeginFrame() { current = new List<Draw>(); color = Color.white; depth = 0; fieldCount = 0; }
         internal static void EndFrame() { Drawn = current; tap = null; }
         internal static void Clear() { current = new List<Draw>(); Drawn = current; tap = null; typed = null; skin = new GUISkin(); }
 
@@ -199,7 +200,7 @@ namespace UnityEngine
         }
         public static string TextField(Rect r, string text, int maxLength)
         {
-            if (typed != null) { text = typed.Length > maxLength ? typed.Substring(0, maxLength) : typed; typed = null; }
+            if (typed != null && fieldCount++ == typedField) { text = typed.Length > maxLength ? typed.Substring(0, maxLength) : typed; typed = null; }
             Add("textfield", r, text, null);
             return text;
         }
