@@ -101,7 +101,14 @@ public class Driver
         // A window slides in before its buttons are drawn, and panels slide aside: wait up to a
         // second for the button to show with a point that no button drawn before it covers.
         Vector2? at = null;
-        for (int i = 0; i < 30 && Running && (at = Free(Find(what))) == null; i++) Engine.Frame(Step);
+        for (int i = 0; i < 30 && Running; i++)
+        {
+            Vector2? seen = Free(Find(what));
+            Engine.Frame(Step);
+            // Tap a point that the button still covers in the next frame.
+            GUI.Draw b = Find(what);
+            if (seen != null && b != null && b.rect.Contains(seen.Value) && Free(b) != null) { at = seen; break; }
+        }
         if (at == null) return false;
         GUI.Tap(at.Value);
         Engine.Frame(Step);

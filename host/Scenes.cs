@@ -542,7 +542,8 @@ public static class Scenes
         ae[11] = Event(0, 194, Answer(222, "Back"));
         ae[12] = Event(195, 0, Answer(0, "BuyAnimalButton", 1), Answer(239, "FeedAnimalMenu", 1), Answer(399, "HideAnimal", 1));
         ae[13] = Event(197, 0, Answer(0, "BuyAquarium"), Answer(81, "Back"));
-        ae[14] = Event(266, 0, Answer(222, "Back"));
+        ae[14] = Event(266, 0, Answer(222, "Back"), Answer(128, "Sync", 0), Answer(123, "Sync", 3), Answer(127, "Sync", 5));
+        ae[14].@event.windowSize = 6; ae[14].@event.bigButton = true;
         ae[15] = Event(199, 207);
         ae[16] = Event(210, 0, Answer(0, "UpgradePC"), Answer(81, "Back"));
         ae[17] = Event(212, 0, Answer(222, "SetCity"), Answer(81, "Back"));

@@ -322,7 +322,7 @@ namespace UnityStandIn
             bool pm = Engine.prefabMode; Engine.prefabMode = false;
             var g = new GameObject(s.name.EndsWith("(Clone)") || parent != null ? s.name : s.name + "(Clone)") { tag = s.tag, layer = s.layer };
             Engine.prefabMode = pm;
-            g.activeSelf = s.activeSelf;
+            g.selfActive = s.selfActive;
             map[s] = g; map[s.transform] = g.transform;
             g.transform.SetParent(parent, false);
             g.transform.localPosition = s.transform.localPosition;

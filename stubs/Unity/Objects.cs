@@ -57,7 +57,8 @@ namespace UnityEngine
     public sealed class GameObject : Object
     {
         internal readonly List<Component> components = new List<Component>();
-        internal bool activeSelf = true, keep, prefab;
+        internal bool selfActive = true, keep, prefab;
+        public bool activeSelf => selfActive;
         public string tag = "Untagged";
         public int layer;
 
@@ -71,14 +72,14 @@ namespace UnityEngine
 
         public Transform transform => (Transform)components[0];
         public GameObject gameObject => this;
-        public bool activeInHierarchy => !destroyed && activeSelf && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
+        public bool activeInHierarchy => !destroyed && selfActive && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
         bool IsLive => !prefab && !Engine.building;
 
         public void SetActive(bool value)
         {
-            if (activeSelf == value) return;
+            if (selfActive == value) return;
             if (!value && IsLive && activeInHierarchy) Engine.Deactivate(this);
-            activeSelf = value;
+            selfActive = value;
             if (value && IsLive && activeInHierarchy) Engine.Activate(this);
         }
 
