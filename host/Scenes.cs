@@ -555,6 +555,7 @@ public static class Scenes
         ae[23] = Event(0, 0, Answer(129, "ContinueBuy"), Answer(81, "Back"));
         ae[4].@event.windowSize = 6; ae[5].@event.windowSize = 8; ae[9].@event.windowSize = 6; ae[21].@event.windowSize = 6;
         foreach (int i in new[] { 3, 4, 5, 8, 9, 12, 13, 18, 19, 20, 21 }) ae[i].@event.bigButton = true;
+        foreach (int i in new[] { 3, 4, 5, 9, 12, 13, 16, 17, 18, 20, 23 }) { ae[i].@event.backButton = true; ae[i].@event.windowSize = System.Math.Max(ae[i].@event.windowSize, 5); }
         c.actionEvents = ae;
 
         MenuAction Menu(int nameNum, params MenuAction2[] sub) => new MenuAction { nameNum = nameNum, nextSelect = sub.Length > 0 ? 1 : 0, submenu = sub };
