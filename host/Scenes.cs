@@ -56,7 +56,8 @@ public static class Scenes
     static ActionEvents Event(int nameNum, int textNum, params ChildEvent[] answers) =>
         new ActionEvents { @event = new MainEvent { nameNum = nameNum, textNum = textNum, answer = answers } };
     static MenuAction2 Entry(int nameNum, string message = "", int messageNum = -1, int eventsNum = 0, GameObject controller = null) =>
-        new MenuAction2 { nameNum = nameNum, message = message, messageNum = messageNum, eventsNum = eventsNum, controller = controller, resetMenu = eventsNum == 0 && message != "" };
+        new MenuAction2 { nameNum = nameNum, message = message, messageNum = messageNum, eventsNum = eventsNum, controller = controller, resetMenu = Leaves.Contains(message) };
+    static readonly string[] Leaves = { "OpenShop", "ClothesAction", "SelectGame", "WallpaperSelect", "Freeze", "Reset", "Quit" };
     static T Row<T>(int nameNum, GameObject controller = null, string message = "", int messageNum = -1, string himself = "", int num = 0) where T : ObjectAction, new() =>
         new T { nameNum = nameNum, controller = controller, message = message, messageNum = messageNum, messageHimself = himself, num = num };
 
@@ -561,8 +562,7 @@ public static class Scenes
         MenuAction Menu(int nameNum, params MenuAction2[] sub) => new MenuAction { nameNum = nameNum, nextSelect = sub.Length > 0 ? 1 : 0, submenu = sub };
         var sync = Entry(120, "Sync", 4); sync.nextSelect = 2;
         sync.submenu = new Action[] { Entry(121, "Sync", 1), Entry(122, "Sync", 2), Entry(123, "Sync", 3), Entry(127, "Sync", 5), Entry(128, "Sync", 0) };
-        foreach (var a in sync.submenu) a.resetMenu = false;
-        var languages = Entry(118, "GetLanguages"); languages.nextSelect = 2; languages.resetMenu = false;
+        var languages = Entry(118, "GetLanguages"); languages.nextSelect = 2;
         var display = Entry(134); display.nextSelect = 2;
         display.submenu = new Action[] { new Action { message = "ChangeGraphics" }, new Action { message = "ChangeOrientation", messageNum = 1 }, new Action { nameNum = 135, message = "SelectCity", eventsNum = 17 } };
         var cheats = Entry(137); cheats.nextSelect = 2;
