@@ -440,6 +440,7 @@ public class Cont : MonoBehaviour
                                 foreach (GameObject go in times[0].objs) go.SetActive(false);
 
                                 weatherDark = true;
+                                games.UpdateStat();
                             }
                             else
                             {

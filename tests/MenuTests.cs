@@ -127,6 +127,8 @@ public class ServerTests
             Assert.True(Play.C.weatherDark);
             Assert.False(Play.C.times[0].lights[0].enabled);
             Assert.Contains("Light", p.Text);
+            p.Menu("Window", "Water bags");
+            Assert.Contains("Not in this weather.", p.Text);
         }
         finally { GameServer.Configure(new string[0]); }
     }
