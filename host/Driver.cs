@@ -207,8 +207,10 @@ public class Driver
             else if (d.kind == "bar") sb.AppendLine("  bar " + d.texture + " " + ((1 - d.texCoords.x) * 100).ToString("F0", CultureInfo.InvariantCulture) + "%");
             else sb.AppendLine("  " + d.kind + ": " + text);
         }
-        foreach (var p in NotificationManager.Scheduled)
-            sb.AppendLine("  notification in " + p.delay.TotalSeconds.ToString("F0", CultureInfo.InvariantCulture) + " s: " + p.text);
-        return sb.ToString();
+        return sb.ToString() + Notifications();
     }
+
+    /// <summary>The notifications the device has scheduled.</summary>
+    public string Notifications() => string.Concat(NotificationManager.Scheduled.Select(p =>
+        "  notification in " + p.delay.TotalSeconds.ToString("F0", CultureInfo.InvariantCulture) + " s: " + p.text + "\n"));
 }

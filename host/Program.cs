@@ -38,9 +38,9 @@ public static class Program
                 case "back": d.Back(); break;
                 case "pause": d.Pause(true); break;
                 case "resume": d.Pause(false); break;
-                case "away": d.Away(double.Parse(w[1], CultureInfo.InvariantCulture)); break;
+                case "away": d.Quit(); Console.Write(d.Notifications()); d.Away(double.Parse(w[1], CultureInfo.InvariantCulture)); break;
                 case "screen": Console.Write(d.Screen()); break;
-                case "quit": d.Quit(); break;
+                case "quit": d.Quit(); Console.Write(d.Notifications()); break;
                 default: Console.WriteLine("unknown command " + w[0]); break;
             }
         }
