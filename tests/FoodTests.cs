@@ -2,16 +2,22 @@ using Xunit;
 
 public class FoodTests
 {
-    /// <summary>Orders a dish at the PC, waits for it, opens the door and eats it at the PC.</summary>
-    static void OrderAndEat(Play p, string dish)
+    /// <summary>Orders a dish at the PC, waits for it and opens the door.</summary>
+    static void Order(Play p, string dish)
     {
         p.Menu("PC", "Food", dish);
         p.Must("Yes");
+        Assert.True(Play.Data.eat.o);
         p.Must("Back");
         p.Wait(601, 0.5f);
         Assert.True(p.TapObject("Door"));
         p.Wait(4);
         Assert.True(Play.Data.eat.s);
+    }
+
+    static void OrderAndEat(Play p, string dish)
+    {
+        Order(p, dish);
         p.Menu("PC", "Food");
         p.Must("Yes");
         p.Wait(3);
@@ -23,16 +29,8 @@ public class FoodTests
         var p = Play.NewLife();
         var s = Play.C.player.states;
         double limit = Play.C.diffLevels[Play.Data.l].limit;
-        p.Menu("PC", "Food", "Noodles");
-        p.Must("Yes");
-        Assert.True(Play.Data.eat.o);
-        p.Wait(2);
+        Order(p, "Noodles");
         Assert.Equal(20, Play.Data.money);
-        p.Must("Back");
-        p.Wait(601, 0.5f);
-        Assert.True(p.TapObject("Door"));
-        p.Wait(4);
-        Assert.True(Play.Data.eat.s);
         p.Menu("PC", "Food");
         p.Must("Yes");
         double calm = s[2].current;
