@@ -185,13 +185,15 @@ public class Driver
     public void Away(double seconds)
     {
         Quit();
-        ShiftDate(-((Time.time - gameMark) - (DateTime.Now - realMark).TotalSeconds) - seconds);
+        ShiftDate(-seconds);
         Launch();
     }
 
     public void Quit()
     {
-        if (Running) Engine.QuitApplication();
+        if (!Running) return;
+        Engine.QuitApplication();
+        Realign();
     }
 
     /// <summary>What the last frame drew, buttons numbered, and the scheduled notifications.</summary>

@@ -238,7 +238,7 @@ public static class Scenes
         {
             Cat(290, 43200, Item(318, 300), Item(319, 600)),
             Cat(293, 17280, Item(321, 100, "posterSpace"), Item(322, 150, "posterCat")),
-            Cat(296, 86400, Item(323, 2000), Item(330, 5000), Item(331, 15000)),
+            Cat(296, 43200, Item(323, 2000), Item(330, 5000), Item(331, 15000)),
             Cat(297, 17280, Item(332, 0), Item(333, 400)),
             Cat(298, 43200, Item(334, 1500)),
             Cat(307, 0), Cat(309, 0),
