@@ -33,7 +33,7 @@ public static class GameServer
     /// <summary>Starts listening (port 0 takes a free one) and serves in the background.</summary>
     public static TcpListener Start(string[] args)
     {
-        Start0(args.Skip(1).ToArray());
+        Options(args.Skip(1).ToArray());
         var listener = new TcpListener(IPAddress.Loopback, args.Length > 0 ? int.Parse(args[0]) : 0);
         listener.Start();
         new Thread(() => { while (true) { TcpClient c = listener.AcceptTcpClient(); new Thread(() => Serve(c)) { IsBackground = true }.Start(); } }) { IsBackground = true }.Start();
@@ -133,8 +133,8 @@ public static class GameServer
     }
 
     /// <summary>Changes the answers in a running server (tests).</summary>
-    public static void Configure(string[] args) { lock (accounts) { weather.Clear(); city = ""; answer = ""; ignore = false; Start0(args); } }
-    static void Start0(string[] args)
+    public static void Configure(string[] args) { lock (accounts) { weather.Clear(); city = ""; answer = ""; ignore = false; Options(args); } }
+    static void Options(string[] args)
     {
         for (int i = 0; i < args.Length; i++)
         {

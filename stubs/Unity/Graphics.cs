@@ -8,7 +8,6 @@ using UnityStandIn;
 namespace UnityEngine
 {
     public class Texture : Object { }
-    public class Texture2D : Texture { }
     public class Sprite : Object { }
     public class Font : Object { }
     public class AudioClip : Object { public float length; }
@@ -96,7 +95,6 @@ namespace UnityEngine
     public class Animation : Behaviour, ICloneHook
     {
         public AnimationClip clip;
-        public bool playAutomatically = true;
         Dictionary<string, AnimationState> states = new Dictionary<string, AnimationState>();
 
         public void AddClip(AnimationClip c, string name)
@@ -106,7 +104,6 @@ namespace UnityEngine
         }
         public AnimationState this[string name] => states.TryGetValue(name, out AnimationState s) ? s : null;
         public bool isPlaying => states.Values.Any(s => s.enabled);
-        public bool IsPlaying(string name) => this[name]?.enabled == true;
         public bool Play() => clip != null && Play(clip.name);
         public bool Play(string name)
         {

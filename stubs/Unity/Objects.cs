@@ -62,7 +62,6 @@ namespace UnityEngine
         public string tag = "Untagged";
         public int layer;
 
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name)
         {
             this.name = name;
@@ -152,7 +151,6 @@ namespace UnityEngine
     {
         internal bool awoken, started;
         public Coroutine StartCoroutine(IEnumerator routine) => Engine.StartCoroutine(this, routine);
-        public void StopAllCoroutines() => Engine.StopCoroutines(this);
     }
 
     public sealed class Transform : Component
@@ -183,8 +181,6 @@ namespace UnityEngine
             p?.children.Add(this);
         }
         public Transform root => parentRef == null ? this : parentRef.root;
-        public int childCount => children.Count;
-        public Transform GetChild(int i) => children[i];
         Vector3 LossyScale => parentRef == null ? localScale : Vector3.Scale(parentRef.LossyScale, localScale);
 
         public Vector3 position

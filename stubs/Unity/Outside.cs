@@ -93,13 +93,11 @@ namespace UnityEngine.Advertisements
     public static class Advertisement
     {
         public static bool isInitialized { get; private set; }
-        public static int Shown;
         public static void Initialize(string gameId) { isInitialized = true; }
         public static bool IsReady() => isInitialized;
         /// <summary>A full-screen ad covers the app: it goes to the background and comes back.</summary>
         public static void Show()
         {
-            Shown++;
             Engine.Broadcast("OnApplicationPause", true);
             Engine.Broadcast("OnApplicationPause", false);
         }

@@ -36,8 +36,6 @@ namespace UnityEngine
     {
         public Collider collider;
         public Vector3 point;
-        public float distance;
-        public Transform transform => collider?.transform;
     }
 
     public static class Physics
@@ -64,7 +62,7 @@ namespace UnityEngine
                     t0 = Math.Max(t0, a); t1 = Math.Min(t1, c);
                     if (t0 > t1) miss = true;
                 }
-                if (!miss && t0 < best) { best = t0; hit = new RaycastHit { collider = b, point = ray.GetPoint(t0), distance = t0 }; }
+                if (!miss && t0 < best) { best = t0; hit = new RaycastHit { collider = b, point = ray.GetPoint(t0) }; }
             }
             return hit.collider != null;
         }

@@ -10,8 +10,6 @@ using System.Text.Json.Nodes;
 
 namespace UnityEngine
 {
-    public sealed class SerializeField : Attribute { }
-
     static class Serialization
     {
         static readonly Dictionary<Type, FieldInfo[]> cache = new Dictionary<Type, FieldInfo[]>();
@@ -23,7 +21,7 @@ namespace UnityEngine
                 var list = new List<FieldInfo>();
                 for (Type x = t; x != null && x != typeof(object) && x != typeof(Object) && x != typeof(Component) && x != typeof(Behaviour) && x != typeof(MonoBehaviour); x = x.BaseType)
                     list.InsertRange(0, x.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
-                        .Where(f => (f.IsPublic || f.GetCustomAttribute<SerializeField>() != null) && !f.IsInitOnly && !f.IsNotSerialized && Serializable(f.FieldType)));
+                        .Where(f => f.IsPublic && !f.IsInitOnly && !f.IsNotSerialized && Serializable(f.FieldType)));
                 cache[t] = fs = list.ToArray();
             }
             return fs;

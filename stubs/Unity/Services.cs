@@ -177,9 +177,7 @@ namespace UnityEngine
     public static class QualitySettings
     {
         public static string[] names => new[] { "Low", "Medium", "High" };
-        static int level = 1;
-        public static void SetQualityLevel(int index) { level = index; }
-        public static int GetQualityLevel() => level;
+        public static void SetQualityLevel(int index) { }
     }
 
     public static class RenderSettings
@@ -207,7 +205,6 @@ namespace UnityEngine.SceneManagement
         public static void AddScene(string name, Action build) { scenes.Add((name, build)); }
         public static Scene GetActiveScene() => active < 0 ? new Scene { name = "", buildIndex = -1 } : new Scene { name = scenes[active].name, buildIndex = active };
         public static void LoadScene(int index) { pending = index; }
-        public static void LoadScene(string name) { pending = scenes.FindIndex(s => s.name == name); }
         public static AsyncOperation LoadSceneAsync(string name)
         {
             asyncLoad = new AsyncOperation { index = scenes.FindIndex(s => s.name == name) };

@@ -20,12 +20,10 @@ namespace UnityEngine
         public string text { get; private set; } = "";
         public string error { get; private set; }
         public bool isDone { get; private set; }
-        public string url { get; }
 
         public WWW(string url) : this(url, null) { }
         public WWW(string url, WWWForm form)
         {
-            this.url = url;
             try
             {
                 HttpResponseMessage r = form == null || form.fields.Count == 0
