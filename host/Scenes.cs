@@ -152,9 +152,10 @@ public static class Scenes
         };
         player.states = new[]
         {
-            new PlayerState { nameNum = 14, current = 1000, coof = 1, tex = Tex("iconFood") },
-            new PlayerState { nameNum = 15, current = 1000, coof = 1, tex = Tex("iconEnergy") },
-            new PlayerState { nameNum = 16, current = 1000, coof = 1, tex = Tex("iconCalm") },
+            // A new game on level 0 (Cont.SetDiff): the level's limit x 1, 0.75, 0.5.
+            new PlayerState { nameNum = 14, current = 172800, coof = 1, tex = Tex("iconFood") },
+            new PlayerState { nameNum = 15, current = 129600, coof = 1, tex = Tex("iconEnergy") },
+            new PlayerState { nameNum = 16, current = 86400, coof = 1, tex = Tex("iconCalm") },
         };
         var rig = Obj("Body", playerObj.transform);
         var sprites = new[] { Sprite(Obj("Torso", rig.transform), "torso"), Sprite(Obj("Legs", rig.transform), "legs"), Sprite(Obj("Face", rig.transform), "face0") };
@@ -582,7 +583,7 @@ public static class Scenes
         events.testEvent = -1;
         events.loans = new[] { new LoanOption { t = 3600, money = 50, win = 75, coof = 100 }, new LoanOption { t = 7200, money = 500, win = 700, coof = 50 } };
         MainEventWithConditions Ev(int nameNum, int textNum, bool doorLoan, int condition, params ChildEvent[] answers) =>
-            new MainEventWithConditions { nameNum = nameNum, textNum = textNum, door = doorLoan, loan = doorLoan, additionCondition = condition, answer = answers, minMoney = answers.Max(a => a.money) };
+            new MainEventWithConditions { nameNum = nameNum, textNum = textNum, door = doorLoan, loan = doorLoan, additionCondition = condition, answer = answers, minMoney = answers.Max(a => a.money), minAllTime = 600 };
         events.events = new[]
         {
             Ev(251, 252, true, 0, Said(Answer(253, "LoanYes", 0, 50), 369), Said(Answer(254, "LoanNo", 0), 372)),

@@ -5,7 +5,8 @@ public class EventTests
     [Fact]
     public void ALoanAtTheDoorComesBackWithInterest()
     {
-        var p = Play.NewLife(seed: 1);
+        var p = Play.NewLife(seed: 6);
+        p.FirstEvent();
         Assert.Equal(1, Play.Data.doorEvent);
         Assert.Contains("Knock knock", p.Text);
         p.Back();
@@ -29,7 +30,9 @@ public class EventTests
     public void OneEventADayAndAKnockWaitsThroughARestart()
     {
         var p = Play.NewLife();
-        Assert.Equal(1, Play.Data.events[3]);
+        p.FirstEvent();
+        p.Must("Refuse");
+        Assert.Equal(1, Play.Data.events[6]);
         p.Quit();
         p.Launch();
         p.Wait(11);
@@ -37,7 +40,8 @@ public class EventTests
         Assert.Equal(0, Play.Data.doorEvent);
         Assert.Equal("", Play.C.helpText[0]);
 
-        p = Play.NewLife(seed: 1);
+        p = Play.NewLife(seed: 6);
+        p.FirstEvent();
         p.Back();
         p.Wait(2);
         p.Quit();
@@ -46,5 +50,16 @@ public class EventTests
         Assert.True(p.TapObject("Door"));
         p.Wait(4);
         Assert.Contains("The neighbour asks to borrow 50₽.", p.Text);
+    }
+
+    [Fact]
+    public void TheStuffyEventOpensTheWindow()
+    {
+        var p = Play.NewLife(seed: 15);
+        p.FirstEvent();
+        p.Must("Open the window");
+        p.Wait(8);
+        Assert.True(Play.Data.windowOpen);
+        Assert.Contains("The window is open.", p.Text);
     }
 }

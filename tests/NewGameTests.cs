@@ -27,4 +27,25 @@ public class NewGameTests
         Assert.True(s[0].current < before);
         Assert.DoesNotContain("Difficulty", p.Text);
     }
+
+    [Fact]
+    public void ATutorialReadSlowlyMeetsNoEventAndAQuitInItKeepsFullNeeds()
+    {
+        var p = new Play(seed: 11);
+        p.Wait(12);
+        p.Type("Ann");
+        foreach (int page in new[] { 1, 2, 3 }) { p.Must("Next"); p.Wait(12); }
+        Assert.Contains("Difficulty", p.Text);
+
+        p = new Play(seed: 11);
+        p.Wait(2);
+        p.Type("Ann");
+        p.Must("Next");
+        p.Quit();
+        p.Launch();
+        var s = Play.C.player.states;
+        Assert.InRange(s[0].current, 172800 - 20, 172800);
+        Assert.InRange(s[1].current, 129600 - 20, 129600);
+        Assert.InRange(s[2].current, 86400 - 20, 86400);
+    }
 }

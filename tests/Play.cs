@@ -21,7 +21,7 @@ public class Play : Driver
 
     static string Prefs(int time, int seed)
     {
-        // Day by default, and a fixed seed: the day's first event is then "Stuffy", declined in NewLife.
+        // Day by default, and a fixed seed.
         Scenes.ForceTime = time;
         UnityEngine.Random.InitState(seed);
         return Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid() + ".json");
@@ -40,10 +40,15 @@ public class Play : Driver
         p.Type(name);
         p.Press("Next"); p.Press("Next"); p.Press("Next");
         p.Press(level);
-        p.Wait(11);
-        if (seed == 2) p.Must("Refuse");
-        p.Wait(0.5f);
+        p.Wait(1);
         return p;
+    }
+
+    /// <summary>The scene's events wait for ten minutes lived: comes back after them and waits for the day's event.</summary>
+    public void FirstEvent()
+    {
+        Away(600);
+        Wait(11);
     }
 
     /// <summary>Opens an object's menu and walks down its rows.</summary>

@@ -135,6 +135,8 @@ namespace UnityStandIn
                 object y = e.Current;
                 if (y is IEnumerator nested) { r.stack.Push(nested); continue; }
                 r.wait = y;
+                // Routines resume in the order in which they yielded, as in Unity.
+                routines.Remove(r); routines.Add(r);
                 if (y is WaitForSeconds w) r.until = Time.time + w.seconds;
                 return;
             }
