@@ -2905,7 +2905,7 @@ public class Cont : MonoBehaviour
         {
             if (cPurchase != 0)
             {
-                data.money += cPurchase;
+                data.money -= cPurchase;
                 cPurchase = 0;
             }
 

@@ -867,9 +867,9 @@ public class Player : MonoBehaviour
         yield return new WaitForEndOfFrame();
         int i = 0;
         // cPlusStates holds the percent steps still to apply, so ForcePlusStates can add the rest
-        // at once. A new call for the same state overwrites the remainder of an unfinished one.
-        cPlusStates[s] = n;
-        if (cPlusStates[s] > 0)
+        // at once. A new call for the same state adds to the remainder of an unfinished one.
+        cPlusStates[s] += n;
+        if (n > 0)
         {
             for (i = 0; i < n; i++)
             {

@@ -74,4 +74,15 @@ public class LifeTests
         Assert.Contains("Time machine", p.Text);
         Assert.Equal(13, Play.Data.money);
     }
+
+    [Fact]
+    public void AQuitWhileThePriceIsCountedSavesTheMoneyTheCountEndsAt()
+    {
+        var p = Play.NewLife();
+        p.Menu("PC", "Food", "Noodles");
+        p.Must("Yes");
+        p.Quit();
+        p.Launch();
+        Assert.Equal(20, Play.Data.money);
+    }
 }

@@ -62,4 +62,20 @@ public class RoomTests
         p.Menu("Bed", "Pillow", "Turn over");
         Assert.True(Play.Data.pillowBack);
     }
+
+    [Fact]
+    public void TwoItemsAtOneDoorSaveTheCalmTheyGive()
+    {
+        var p = Play.NewLife("Ann", "Easy");
+        BuyAndReceive(p, "category290", "item318");
+        BuyAndReceive(p, "category290", "item319");
+        p.Wait(43200, 10);
+        double calm = Play.C.player.states[2].current;
+        Assert.True(p.TapObject("Door"));
+        p.Wait(1);
+        double shown = Play.C.player.states[2].current;
+        Assert.InRange(shown - calm, 0.1 * 172800 - 50, 0.1 * 172800);
+        p.Quit();
+        Assert.InRange(Play.Data.states[2], shown - 1, shown + 1);
+    }
 }
