@@ -469,8 +469,11 @@ public static class Scenes
 
         var streetObj = Obj("StreetGame", null, default, false);
         var sg = streetObj.AddComponent<StreetGame>();
-        sg.humanPref = Engine.Prefab(() => { var h = new GameObject("Walker"); Anim(h, ("walkLeft", 6), ("walkRight", 7)); Sprite(h, "walker"); return h; });
+        // Walkers cross the street within the hand's reach, one way or the other.
+        sg.humanPref = Engine.Prefab(() => { var h = new GameObject("Walker"); Anim(h, ("walkLeft", 20), ("walkRight", 24)); Sprite(h, "walker"); return h; });
         sg.clips = new[] { sg.humanPref.GetComponent<Animation>()["walkLeft"].clip, sg.humanPref.GetComponent<Animation>()["walkRight"].clip };
+        sg.clips[0].SetCurve("", typeof(Transform), "localPosition.x", AnimationCurve.Linear(0, 2, 20, -2));
+        sg.clips[1].SetCurve("", typeof(Transform), "localPosition.x", AnimationCurve.Linear(0, -2, 24, 2));
         sg.ws = new[] { Spr("streetWinter"), Spr("treeWinter") };
         sg.wsr = new[] { Sprite(Obj("Street", streetObj.transform, new Vector3(0, 0, 1)), "street"), Sprite(Obj("Tree", streetObj.transform, new Vector3(2, 0, 1)), "tree") };
         var handObj = Obj("Hand", streetObj.transform);

@@ -11,7 +11,22 @@ namespace UnityEngine
     public class Sprite : Object { }
     public class Font : Object { }
     public class AudioClip : Object { public float length; }
-    public class AnimationClip : Object { public float length = 1; }
+    public class AnimationClip : Object
+    {
+        public float length = 1;
+        internal readonly List<(string property, AnimationCurve curve)> curves = new List<(string, AnimationCurve)>();
+        /// <summary>A curve on the animated object's own Transform (relativePath ""): "localPosition.x", ".y" or ".z".</summary>
+        public void SetCurve(string relativePath, Type type, string propertyName, AnimationCurve curve) => curves.Add((propertyName, curve));
+    }
+
+    /// <summary>A straight line between two keys, held at the end values outside them.</summary>
+    public class AnimationCurve
+    {
+        float t0, v0, t1, v1;
+        public static AnimationCurve Linear(float timeStart, float valueStart, float timeEnd, float valueEnd) =>
+            new AnimationCurve { t0 = timeStart, v0 = valueStart, t1 = timeEnd, v1 = valueEnd };
+        public float Evaluate(float time) => time <= t0 ? v0 : time >= t1 ? v1 : v0 + (v1 - v0) * (time - t0) / (t1 - t0);
+    }
 
     public class Material : Object
     {
@@ -91,7 +106,7 @@ namespace UnityEngine
         public float length => clip != null ? clip.length : 0;
     }
 
-    /// <summary>Clips by name with their states; playing states advance by time until their length. No curves.</summary>
+    /// <summary>Clips by name with their states; playing states advance by time until their length and set the position curves of their clip.</summary>
     public class Animation : Behaviour, ICloneHook
     {
         public AnimationClip clip;
@@ -109,8 +124,8 @@ namespace UnityEngine
         {
             AnimationState s = this[name];
             if (s == null) { Debug.Log("The animation state " + name + " could not be played because it couldn't be found!"); return false; }
-            foreach (AnimationState o in states.Values) if (o != s) o.enabled = false;
-            if (!s.enabled) s.time = 0;
+            // The others stop and rewind; this one plays on from its time (which a script may have set).
+            foreach (AnimationState o in states.Values) if (o != s) { o.enabled = false; o.time = 0; }
             s.enabled = true;
             return true;
         }
@@ -122,7 +137,17 @@ namespace UnityEngine
             foreach (Animation a in Engine.Objects.SelectMany(g => g.GetComponents()).OfType<Animation>().ToList())
                 if (a.enabled)
                     foreach (AnimationState s in a.states.Values)
-                        if (s.enabled) { s.time += dt * s.speed; if (s.time >= s.length) { s.enabled = false; s.time = 0; } }
+                        if (s.enabled)
+                        {
+                            s.time += dt * s.speed;
+                            foreach (var (property, curve) in s.clip.curves)
+                            {
+                                Vector3 p = a.transform.localPosition;
+                                p["xyz".IndexOf(property[property.Length - 1])] = curve.Evaluate(Math.Min(s.time, s.length));
+                                a.transform.localPosition = p;
+                            }
+                            if (s.time >= s.length) { s.enabled = false; s.time = 0; }
+                        }
         }
 
         void ICloneHook.Cloned(Dictionary<object, object> map)
