@@ -456,7 +456,8 @@ public static class Scenes
             return rb;
         });
         var trashGameObj = Obj("PaperGame", null, new Vector3(0, 20, 0), false);
-        Box(trashGameObj, new Vector3(1, 0.8f, 8), null, true).center = new Vector3(-3, 0, 0);
+        // The bin, as deep as it is wide: a straight throw lands in it when the wind is light.
+        Box(trashGameObj, new Vector3(0.8f, 0.8f, 0.8f), null, true).center = new Vector3(-3, 0, 0);
         var tg = trashGameObj.AddComponent<TrashGame>();
         tg.c = c; tg.arrowGUI = Tex("arrowUp");
         var armObj = Obj("Arm", trashGameObj.transform, new Vector3(2, 1, 0));

@@ -15,10 +15,16 @@ public class MiniGameTests
         Assert.Equal(0, Play.C.games.cGame);
         p.Back();
         p.Wait(1);
-        for (int i = 0; i < 10; i++)
+        // The wind (+z) blows to the right: a throw aimed left of it lands in the bin, one aimed right of it beside.
+        p.Swipe(540, 1700, 440, 800);
+        p.Wait(3);
+        Assert.Equal(1, Play.Data.games[0].p);
+        p.Swipe(540, 1700, 640, 800);
+        p.Wait(3);
+        Assert.Equal(1, Play.Data.games[0].p);
+        for (int i = 2; i < 10; i++)
         {
-            if (i == 0) p.Swipe(540, 1700, 540, 800);
-            else p.Swipe(540, 1700, 540, 1250);
+            p.Swipe(540, 1700, 540, 1250);
             p.Wait(3);
         }
         Assert.Equal(1, Play.Data.games[0].p);

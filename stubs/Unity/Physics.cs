@@ -80,25 +80,39 @@ namespace UnityStandIn
         internal static IEnumerable<BoxCollider> Boxes() =>
             Engine.Objects.SelectMany(g => g.GetComponents()).OfType<BoxCollider>().Where(b => b.enabled).ToList();
 
-        static bool Overlap(BoxCollider a, BoxCollider b)
+        /// <summary>Whether box b, moved by d against box a in this frame, met a anywhere along the way.</summary>
+        static bool Overlap(BoxCollider a, BoxCollider b, Vector3 d)
         {
             var (amin, amax) = a.Bounds(); var (bmin, bmax) = b.Bounds();
-            return amin.x <= bmax.x && amax.x >= bmin.x && amin.y <= bmax.y && amax.y >= bmin.y && amin.z <= bmax.z && amax.z >= bmin.z;
+            float s0 = 0, s1 = 1;
+            for (int i = 0; i < 3; i++)
+            {
+                // At s (0 = the frame's start, 1 = now) b is moved by (s - 1) d: they overlap where s d lies in [lo, hi].
+                float lo = amin[i] - bmax[i] + d[i], hi = amax[i] - bmin[i] + d[i];
+                if (Math.Abs(d[i]) < 1e-8f) { if (lo > 0 || hi < 0) return false; continue; }
+                float a0 = lo / d[i], a1 = hi / d[i];
+                s0 = Math.Max(s0, Math.Min(a0, a1)); s1 = Math.Min(s1, Math.Max(a0, a1));
+                if (s0 > s1) return false;
+            }
+            return true;
         }
 
         internal static void Step(float dt)
         {
+            var moved = new Dictionary<GameObject, Vector3>();
             foreach (Rigidbody r in Engine.Objects.SelectMany(g => g.GetComponents()).OfType<Rigidbody>().ToList())
                 if (!r.isKinematic)
                 {
                     if (r.useGravity) r.velocity += Physics.gravity * dt;
-                    r.transform.position += r.velocity * dt;
+                    r.transform.position += moved[r.gameObject] = r.velocity * dt;
                 }
+            Vector3 Moved(Collider c) => moved.TryGetValue(c.gameObject, out Vector3 d) ? d : Vector3.zero;
             var boxes = Boxes().ToList();
             var now = new HashSet<(Collider, Collider)>();
+            // A body that moved is tested along the way it went, so a fast one can't step through a trigger.
             foreach (BoxCollider t in boxes.Where(b => b.isTrigger))
                 foreach (BoxCollider o in boxes)
-                    if (o != t && o.gameObject != t.gameObject && Overlap(t, o)) now.Add((t, o));
+                    if (o != t && o.gameObject != t.gameObject && Overlap(t, o, Moved(o) - Moved(t))) now.Add((t, o));
             foreach (var p in now) Send(p, touching.Contains(p) ? "OnTriggerStay" : "OnTriggerEnter");
             foreach (var p in touching.Where(p => !now.Contains(p)).ToList()) if (p.Item1 != null && p.Item2 != null) Send(p, "OnTriggerExit");
             touching = now;
