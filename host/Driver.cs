@@ -13,8 +13,8 @@ public class Driver
     static bool registered;
     Vector2 last = new Vector2(540, 960);
 
-    DateTime realMark = DateTime.Now;
-    float gameMark;
+    TimeCont markedClock;
+    double markedAhead;
 
     public Driver(string prefs)
     {
@@ -26,13 +26,17 @@ public class Driver
 
     /// <summary>
     /// Game time runs faster than the machine's clock: before a scene loads, the saved date is moved
-    /// back by the difference, as if the game time had really passed.
+    /// back by how far the game's clock (TimeCont, at most a second a frame) ran ahead of it since the
+    /// last move, as if the game time had really passed.
     /// </summary>
-    void Realign() => ShiftDate(-((Time.time - gameMark) - (DateTime.Now - realMark).TotalSeconds));
+    void Realign() => ShiftDate(-(Ahead() - (TimeCont.use == markedClock ? markedAhead : 0)));
+
+    /// <summary>How far the game's clock, set from the machine's when its scene loaded, is ahead of it.</summary>
+    static double Ahead() => TimeCont.use != null ? (TimeCont.use.time - DateTime.Now).TotalSeconds : 0;
 
     void ShiftDate(double seconds)
     {
-        realMark = DateTime.Now; gameMark = Time.time;
+        markedClock = TimeCont.use; markedAhead = Ahead();
         string[] d = PlayerPrefs.GetString("date").Split(';');
         if (d.Length < 5) return;
         int[] n = d.Take(5).Select(int.Parse).ToArray();
@@ -44,7 +48,7 @@ public class Driver
     public void Launch()
     {
         Engine.Reset();
-        realMark = DateTime.Now; gameMark = 0;
+        markedClock = null; markedAhead = 0;
         UnityEngine.SceneManagement.SceneManager.LoadScene(0);
         Engine.Frame(0);
         // Scene "Loading" hands over to "Main" by itself; run until Main has started.

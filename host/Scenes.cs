@@ -264,7 +264,7 @@ public static class Scenes
         bedCo.actions[0].nextSelect = 1;
         bedCo.actions[0].actions = new[] { Row<ChildAction>(45, ctrl, "PillowRotate"), Row<ChildAction>(46, ctrl, "PillowRemove") };
         bedCo.actions[0].disableAction = false; bedCo.actions[1].disableAction = false; bedCo.actions[2].disableAction = false;
-        foreach (var r in bedCo.actions[0].actions) r.disableAction = false;
+        bedCo.actions[0].actions[0].disableAction = false;
         var bed = bedObj.AddComponent<bed>(); bed.co = bedCo; bed.c = c; c.bed = bed;
         var bedLamp = bedObj.AddComponent<lamp>();
         bedLamp.co = bedCo; bedLamp.saveNum = 0; bedLamp.actionNum = 2; bedLamp.lightObj = Obj("BedLight", bedObj.transform, default, false);
@@ -309,7 +309,10 @@ public static class Scenes
         Box(switchObj, new Vector3(0.3f, 0.3f, 0.2f));
         Click(switchObj, c, 115, 0).go = false;
         var ceiling = switchObj.AddComponent<lampTurn>();
-        ceiling.needLight = true; ceiling.lightObj = Obj("CeilingLight", room.transform, new Vector3(0, 2.8f, -5)); ceiling.lampMesh = Mesh(Obj("CeilingLamp", room.transform, new Vector3(0, 2.9f, -5)));
+        // the ceiling lamp's body swings (AnimLamp below); the lit mesh and the unlit one hang beneath it
+        var lampBody = Obj("LampBody", room.transform, new Vector3(0, 2.9f, -5));
+        ceiling.needLight = true; ceiling.lightObj = Obj("CeilingLight", room.transform, new Vector3(0, 2.8f, -5));
+        ceiling.lampMesh = Mesh(Obj("CeilingLamp", lampBody.transform)); ceiling.lampOffObj = Obj("CeilingLampOff", lampBody.transform);
         var nightLamp = Obj("NightLight", room.transform).AddComponent<lampTurn>();
         nightLamp.main = false; nightLamp.lightObj = Obj("NightGlow", room.transform); nightLamp.lampMesh = Mesh(Obj("NightLamp", room.transform));
         c.lTurn = new[] { ceiling, nightLamp };
@@ -353,7 +356,7 @@ public static class Scenes
         int[] prices = { 30, 50, 80, 150, 300 }, trashes = { 10, 15, 15, 20, 25 };
         c.eats = Enumerable.Range(0, 5).Select(i =>
         {
-            var e = Obj(dishes[i], room.transform, new Vector3(-1.8f, 0.95f, -5.8f), false);
+            var e = Obj(dishes[i], room.transform, new Vector3(-1.8f, 0.95f, -6.8f), false);
             Sprite(e, dishes[i]); Box(e, new Vector3(0.3f, 0.2f, 0.3f), null);
             e.AddComponent<eat>();
             return new EatClass { name = dishes[i], price = prices[i], trash = trashes[i], obj = e };
@@ -385,9 +388,8 @@ public static class Scenes
         clk.obj = new[] { Obj("HourHand", clockObj.transform), Obj("MinuteHand", clockObj.transform), Obj("SecondHand", clockObj.transform) };
         var fanObj = Obj("Fan", room.transform, new Vector3(0, 2.95f, -4));
         c.fan = Anim(fanObj, ("ventilator", 1000));
-        var swing = ceiling.lampMesh.gameObject;
-        Box(swing, new Vector3(0.4f, 0.3f, 0.4f), null);
-        swing.AddComponent<AnimLamp>().anim = Anim(swing, ("hitLamp", 2), ("lamp", 1));
+        Box(lampBody, new Vector3(0.4f, 0.3f, 0.4f), null);
+        lampBody.AddComponent<AnimLamp>().anim = Anim(lampBody, ("hitLamp", 2), ("lamp", 1));
         Obj("FPS").AddComponent<fps>().fpss = new float[10];
         var cloud = Obj("Clouds", window.transform, default, false);
         c.clouds = new Renderer[] { Mesh(cloud) };
@@ -493,7 +495,7 @@ public static class Scenes
         // the player's surroundings that face the camera or keep it out of the corner
         var bypass = Obj("Corner", room.transform, new Vector3(-3.2f, 1, -2.3f));
         Box(bypass, new Vector3(0.6f, 2, 0.6f), null, true);
-        bypass.AddComponent<PlayerBypass>();
+        var guard = bypass.AddComponent<PlayerBypass>(); guard.x = -3.2f; guard.z = -2.3f;
         var title = Obj("PlayerTitle", playerObj.transform, new Vector3(0, 1.2f, 0));
         title.AddComponent<PlayerTitle>().player = playerObj.transform;
         var info = Obj("Diploma", room.transform, new Vector3(-0.2f, 1.2f, -1.9f));
@@ -536,7 +538,7 @@ public static class Scenes
         var purchaser = Purchaser.use != null ? Purchaser.use.gameObject : null;
         var ae = new ActionEvents[24];
         ae[0] = Event(0, 0, Answer(226, "EatYes"), Answer(224, "Back"));
-        ae[1] = new ActionEvents { @event = new MainEvent { nameNum = 165, text = "Your Life, version {1}", answer = new[] { Answer(222, "Back") } } };
+        ae[1] = new ActionEvents { @event = new MainEvent { nameNum = 165, text = "Version {1}", answer = new[] { Answer(222, "Back") } } };
         ae[2] = Event(166, 0, Answer(222, "Back"));
         ae[3] = Event(167, 168, Answer(188, "Coffee"), Answer(81, "Back"));
         ae[4] = Event(169, 170, Answer(0, "BuyProduct", 0), Answer(0, "BuyProduct", 1), Answer(0, "UseNootrop"));

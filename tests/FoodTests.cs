@@ -67,4 +67,18 @@ public class FoodTests
         p.Wait(2);
         Assert.Equal(rate, calm.coof, 3);
     }
+
+    [Fact]
+    public void TheDishAtThePCIsEatenAndWorkGoesOn()
+    {
+        var p = Play.NewLife();
+        Order(p, "Noodles");
+        p.Menu("PC", "Job", "Work");
+        Assert.True(p.TapObject("noodles"));
+        p.Must("Yes");
+        p.Wait(3);
+        Assert.False(Play.Data.eat.s);
+        Assert.Equal(10, Play.Data.t);
+        Assert.Equal(1, Play.C.player.cAction2);
+    }
 }

@@ -85,4 +85,14 @@ public class LifeTests
         p.Launch();
         Assert.Equal(20, Play.Data.money);
     }
+
+    [Fact]
+    public void LongFramesCountNoTimeAwayAtTheNextStart()
+    {
+        var p = Play.NewLife();
+        p.Wait(2000, 2);
+        p.Quit();
+        p.Launch();
+        Assert.InRange(TimeCont.use.diffInSeconds, 0, 5);
+    }
 }

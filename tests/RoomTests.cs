@@ -1,3 +1,4 @@
+using UnityEngine;
 using Xunit;
 
 public class RoomTests
@@ -52,6 +53,7 @@ public class RoomTests
         Assert.Contains("Calm: +5%", p.Text);
         Assert.InRange(Play.C.player.states[2].current - calm, 0.05 * 172800 - 50, 0.05 * 172800);
         p.Back();
+        float awake = Play.C.player.states[2].coof;
         Assert.True(p.TapObject("Bed"));
         p.Wait(3);
         p.Menu("Bed", "Pillow", "Turn over");
@@ -61,6 +63,10 @@ public class RoomTests
         p.Wait(86500, 10);
         p.Menu("Bed", "Pillow", "Turn over");
         Assert.True(Play.Data.pillowBack);
+        Assert.Equal(3, Play.C.player.cAction2);
+        p.Menu("Bed", "Pillow", "Take away");
+        Assert.Equal(0, Play.C.player.cAction2);
+        Assert.Equal(awake, Play.C.player.states[2].coof, 3);
     }
 
     [Fact]
@@ -77,5 +83,31 @@ public class RoomTests
         Assert.InRange(shown - calm, 0.1 * 172800 - 50, 0.1 * 172800);
         p.Quit();
         Assert.InRange(Play.Data.states[2], shown - 1, shown + 1);
+    }
+
+    [Fact]
+    public void AWalkAcrossTheCornerIsPushedAlongItsEdge()
+    {
+        var p = Play.NewLife();
+        void Walk(float x, float z) { var s = Camera.main.WorldToScreenPoint(new Vector3(x, 0, z)); p.Tap(s.x, 1920 - s.y); }
+        Walk(-2.2f, -2.1f);
+        p.Wait(3);
+        Walk(-3.8f, -2.1f);
+        var at = Play.C.player.transform;
+        for (int i = 0; i < 30; i++)
+        {
+            p.Wait(1 / 30f);
+            if (at.position.x < -2.8f && at.position.x > -3.1f) Assert.True(at.position.z <= -2.3f + 1e-3f, "z " + at.position.z);
+        }
+        Assert.Equal(-3.8f, at.position.x, 2);
+    }
+
+    [Fact]
+    public void TheCeilingLampSwingsWhenItIsOff()
+    {
+        var p = Play.NewLife();
+        Assert.False(Play.Data.lamp);
+        Assert.True(p.TapObject("LampBody"));
+        Assert.True(GameObject.Find("/Room/LampBody").GetComponent<Animation>()["hitLamp"].enabled);
     }
 }
