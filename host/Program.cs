@@ -7,9 +7,10 @@ public static class Program
 {
     public static int Main(string[] args)
     {
-        // The game's requests go through http_proxy to the server stand-in; without one they go to a
-        // closed port on this machine, as a phone offline: no request leaves the machine.
-        if (string.IsNullOrEmpty(Environment.GetEnvironmentVariable("http_proxy"))) Environment.SetEnvironmentVariable("http_proxy", "http://127.0.0.1:9");
+        // The game's requests go through http_proxy and https_proxy to the server stand-in; without one
+        // they go to a closed port on this machine, as a phone offline: no request leaves the machine.
+        foreach (string proxy in new[] { "http_proxy", "https_proxy" })
+            if (string.IsNullOrEmpty(Environment.GetEnvironmentVariable(proxy))) Environment.SetEnvironmentVariable(proxy, "http://127.0.0.1:9");
         string prefs = "PlayerPrefs.json";
         for (int i = 0; i + 1 < args.Length; i += 2)
         {

@@ -96,7 +96,7 @@ public class Cont : MonoBehaviour
     int deadReason;
     WWW www;
     string[] syncLog;
-    string server = "http://game-server.example/simulator/";
+    string server = "https://game-server.example/simulator/";
     bool csync, syncError;
     float doorTimer;
     Color[] colors = new Color[] { Color.white, Color.green, new Color(1, 0.38f, 0.38f) };
@@ -239,7 +239,7 @@ public class Cont : MonoBehaviour
                     {
                         data.shop[j].items[i].t -= TimeCont.use.diffInSeconds;
                         if (data.shop[j].items[i].t < 0) data.shop[j].items[i].t = 0;
-                        if (pc.item.Length < j && data.shop[j].items[i].t > pc.item[j].leadTime) data.shop[j].items[i].t = pc.item[j].leadTime;
+                        if (j < pc.item.Length && data.shop[j].items[i].t > pc.item[j].leadTime) data.shop[j].items[i].t = pc.item[j].leadTime;
                     }
                 }
             }
@@ -357,7 +357,7 @@ public class Cont : MonoBehaviour
     {
         if (TimeCont.use.time.DayOfYear != TimeCont.use.oldTime.DayOfYear)
         {
-            if (TimeCont.use.time.DayOfYear == TimeCont.use.oldTime.DayOfYear + 1)
+            if (TimeCont.use.time.Date == TimeCont.use.oldTime.Date.AddDays(1))
             {
                 data.giftNum++;
                 if (data.giftNum > 10) data.giftNum = 1;
@@ -378,7 +378,7 @@ public class Cont : MonoBehaviour
     public virtual IEnumerator WeatherLoad()
     {
         if (PlayerPrefs.HasKey("city")) city = PlayerPrefs.GetString("city");
-        else StartCoroutine(DetectCity());
+        else yield return StartCoroutine(DetectCity());
 
         if (string.IsNullOrEmpty(cWeather.name))
         {

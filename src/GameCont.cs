@@ -49,7 +49,7 @@ UpdateStat(i);
 //обновление
 public void UpdateStat(int v){
 // Fills empty save slots before reading them, so older saves without this game still work.
-if(c.data.games[v]==null){c.data.games[v]=new GameSave();}
+if(c.data.games!=null && v<c.data.games.Length && c.data.games[v]==null){c.data.games[v]=new GameSave();}
 if(c.data.games!=null && v<c.data.games.Length && TimeCont.use.time!=null){
 var g=games[v];
 // Playable if not yet played today, or if attempts remain from an unfinished run.

@@ -14,7 +14,7 @@ public class Loading : MonoBehaviour
 	private bool loading;
 	public Loading()
 	{
-		server = "http://game-server.example/simulator/sync/";
+		server = "https://game-server.example/simulator/sync/";
 	}
 	public virtual System.Collections.IEnumerator Start()
 	{
@@ -38,7 +38,7 @@ public class Loading : MonoBehaviour
 				yield return www;
 				if (string.IsNullOrEmpty(www.error))
 				{
-					if (CheckCode(www.text) && CheckCode(syncLog[2]))
+					if (CheckCode(www.text) && (CheckCode(syncLog[2]) || syncLog[2] == string.Empty))
 						if (syncLog[2].Length > 0 && Int32.Parse(www.text) > Int32.Parse(syncLog[2]) || syncLog[2] == string.Empty)
 						{
 							Debug.Log((object) "load");
@@ -77,6 +77,11 @@ public class Loading : MonoBehaviour
 		if (a)
 		{
 			a = v.Length > 0;
+		}
+
+		if (a)
+		{
+			a = Int32.TryParse(v, out _);
 		}
 
 		return a;

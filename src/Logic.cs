@@ -166,7 +166,7 @@ public class Poster : MonoBehaviour
         var index = Cont.use.data.posters[num] - 1;
         // The image this poster just took is treated as empty here.
         if (index == cPoster) index = -1;
-        if (index >= 0) r.material.SetTexture("_MainTex", Cont.use.pc.item[1].item[index].tex); else
+        if (index >= 0) { r.enabled = true; r.material.SetTexture("_MainTex", Cont.use.pc.item[1].item[index].tex); } else
         {
             r.enabled = false;
             r.material.SetTexture("_MainTex", null);

@@ -104,7 +104,7 @@ public class Logs : MonoBehaviour
 		if (c != null) saves = JsonUtility.ToJson(c.data);
 		errorReport = JsonUtility.ToJson(reportErrors);
 		Debug.Log((object) errorReport);
-		string url = Uri.EscapeUriString(string.Format(RuntimeServices.op_Addition(server, "reg.php?log={0}&save={1}&l={2}"), errorReport, saves, Localization.use.saveName));
+		string url = string.Format(RuntimeServices.op_Addition(server, "reg.php?log={0}&save={1}&l={2}"), WWW.EscapeURL(errorReport), WWW.EscapeURL(saves), WWW.EscapeURL(Localization.use.saveName));
 		WWW www = new WWW(url);
 		yield return www;
 		if (c != null) {
@@ -163,7 +163,7 @@ public class Logs : MonoBehaviour
 	public virtual IEnumerator SendComments()
 	{
 		if (comments.Length > 1) {
-			string url = Uri.EscapeUriString(string.Format(RuntimeServices.op_Addition(server, "addComments.php?id={0}&comments={1}"), reportID, comments));
+			string url = string.Format(RuntimeServices.op_Addition(server, "addComments.php?id={0}&comments={1}"), reportID, WWW.EscapeURL(comments));
 			buttons[0].nameNum = 299;
 			buttons[0].message = string.Empty;
 			c.SetOption(buttons);

@@ -290,7 +290,7 @@ public class Player : MonoBehaviour
                 }
             }
         }
-        if (c.customGUI > 0)
+        if (c != null && c.customGUI > 0)
             shX = Mathf.MoveTowards(shX, 2 * playerSettings[cAction].coofGShift * c.customGUI, 10 * Time.deltaTime);
         else
         {

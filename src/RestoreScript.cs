@@ -73,7 +73,7 @@ public class RestoreScript : MonoBehaviour
 
     public static ShopSave[] Restore(ShopSave[] v, int num)
     {
-        if (v == null) v = new ShopSave[num];
+        if (v == null) v = new ShopSave[0];
         if (v.Length < num)
         {
             ShopSave[] old = v;
@@ -90,7 +90,7 @@ public class RestoreScript : MonoBehaviour
 
     public static GameSave[] Restore(GameSave[] v, int num)
     {
-        if (v == null) v = new GameSave[num];
+        if (v == null) v = new GameSave[0];
         if (v.Length < num)
         {
             GameSave[] old = v;
@@ -107,7 +107,7 @@ public class RestoreScript : MonoBehaviour
 
     public static Item[] Restore(Item[] v, int num)
     {
-        if (v == null) v = new Item[num];
+        if (v == null) v = new Item[0];
         if (v.Length < num)
         {
             Item[] old = v;
@@ -124,7 +124,7 @@ public class RestoreScript : MonoBehaviour
 
     public static AnimalClass[] Restore(AnimalClass[] v, int num)
     {
-        if (v == null) v = new AnimalClass[num];
+        if (v == null) v = new AnimalClass[0];
         if (v.Length < num)
         {
             AnimalClass[] old = v;

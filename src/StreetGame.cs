@@ -71,7 +71,7 @@ public class StreetGame : MonoBehaviour
 		a.Play();
 		// Waits only for the rest of the clip, since a random start time has already used part of
 		// it.
-		yield return new WaitForSeconds(a[a.clip.name].length - a[a.clip.name].time);
+		yield return new WaitForSeconds((a[a.clip.name].length - a[a.clip.name].time) / a[a.clip.name].speed);
 		if (cw == cWork && a != null)
 		{
 			StartCoroutine(RestartHuman(c));

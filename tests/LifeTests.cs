@@ -87,6 +87,19 @@ public class LifeTests
     }
 
     [Fact]
+    public void ASaveWithoutShopsGamesOrPetsLoadsWithEmptyOnes()
+    {
+        var p = Play.NewLife();
+        p.Quit();
+        UnityEngine.PlayerPrefs.SetString("pl", "{\"name\":\"Ann\",\"money\":7}");
+        p.Launch();
+        Assert.DoesNotContain(null, Play.Data.shop);
+        Assert.DoesNotContain(null, Play.Data.games);
+        Assert.DoesNotContain(null, Play.Data.a);
+        Assert.Contains("7 ₽", p.Text);
+    }
+
+    [Fact]
     public void LongFramesCountNoTimeAwayAtTheNextStart()
     {
         var p = Play.NewLife();

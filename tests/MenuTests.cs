@@ -91,6 +91,18 @@ public class ServerTests
         Assert.Equal("Ann", Play.Data.name);
         Assert.Equal(550, Play.Data.money);
         Assert.Equal(0, Play.Data.l);
+
+        // A device that has never synced (no counter) downloads; a counter that is no number loads nothing.
+        var r = Play.NewLife("Cid");
+        r.Quit();
+        UnityEngine.PlayerPrefs.SetString("sync", login + ";" + pass + ";;");
+        r.Launch();
+        Assert.Equal("Ann", Play.Data.name);
+        r.Quit();
+        UnityEngine.PlayerPrefs.SetString("sync", login + ";" + pass + ";x;");
+        UnityEngine.PlayerPrefs.SetString("pl", "");
+        r.Launch();
+        Assert.Equal("Main", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
     }
 
     [Fact]

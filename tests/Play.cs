@@ -12,9 +12,12 @@ public class Play : Driver
     static Play()
     {
         UnityEngine.Debug.echo = false;
-        // The game's requests go to the server stand-in on this machine.
-        var server = GameServer.Start(new[] { "0" });
-        Environment.SetEnvironmentVariable("http_proxy", "http://127.0.0.1:" + ((System.Net.IPEndPoint)server.LocalEndpoint).Port);
+        // The game's requests go to the server stand-in on this machine, which the game trusts.
+        string cert = Path.Combine(Path.GetTempPath(), "server-" + Guid.NewGuid() + ".pem");
+        var server = GameServer.Start(new[] { "0", "--cert", cert });
+        Environment.SetEnvironmentVariable("SSL_CERT_FILE", cert);
+        foreach (string proxy in new[] { "http_proxy", "https_proxy" })
+            Environment.SetEnvironmentVariable(proxy, "http://127.0.0.1:" + ((System.Net.IPEndPoint)server.LocalEndpoint).Port);
     }
 
     public Play(int time = 0, int seed = 2) : base(Prefs(time, seed)) { }

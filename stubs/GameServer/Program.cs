@@ -1,14 +1,20 @@
 // Stand-in for the game's web server, written from the game's calls (Cont.Sync, Loading.Start,
 // Logs, Cont.WeatherLoad, Cont.DetectCity): a small HTTP server on 127.0.0.1 that answers by path,
-// whatever the host name in the request, so the game reaches it through http_proxy. Accounts,
-// saves and reports are kept in memory while it runs.
-//   dotnet run --project stubs/GameServer -- PORT [--city NAME] [--weather CITY=NAME ...] [--ignore] [--answer TEXT]
+// whatever the host name in the request, so the game reaches it through http_proxy and https_proxy.
+// An https request (CONNECT) is served over TLS with a certificate for its host, issued by the
+// stand-in's own authority, which --cert FILE writes out for the client to trust (SSL_CERT_FILE);
+// the sync paths carry the password and are served over TLS only. Accounts, saves and reports are
+// kept in memory while it runs.
+//   dotnet run --project stubs/GameServer -- PORT [--cert FILE] [--city NAME] [--weather CITY=NAME ...] [--ignore] [--answer TEXT]
 using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Net;
+using System.Net.Security;
 using System.Net.Sockets;
+using System.Security.Cryptography;
+using System.Security.Cryptography.X509Certificates;
 using System.Text;
 using System.Threading;
 
@@ -22,6 +28,9 @@ public static class GameServer
     static readonly Random random = new Random();
     static string city = "", answer = "";
     static bool ignore;
+    static readonly ECDsa authorityKey = ECDsa.Create(ECCurve.NamedCurves.nistP256);
+    /// <summary>The stand-in's certificate authority: a client that trusts it reaches the server over TLS.</summary>
+    public static readonly X509Certificate2 Authority = Issue("Game server stand-in", null);
 
     public static void Main(string[] args)
     {
@@ -43,26 +52,51 @@ public static class GameServer
     static void Serve(TcpClient client)
     {
         using (client)
-        using (NetworkStream s = client.GetStream())
+        using (Stream plain = client.GetStream())
         {
+            Stream s = plain;
             string head = ReadHead(s);
             string[] first = head.Split("\r\n")[0].Split(' ');
             if (first.Length < 2) return;
+            bool tls = first[0] == "CONNECT";
+            if (tls)
+            {
+                s.Write(Encoding.ASCII.GetBytes("HTTP/1.1 200 Connection established\r\n\r\n"));
+                var secure = new SslStream(plain);
+                secure.AuthenticateAsServer(Issue(first[1].Split(':')[0], Authority));
+                s = secure;
+                first = (head = ReadHead(s)).Split("\r\n")[0].Split(' ');
+                if (first.Length < 2) return;
+            }
             int length = head.Split("\r\n").Where(h => h.StartsWith("Content-Length:", StringComparison.OrdinalIgnoreCase)).Select(h => int.Parse(h.Substring(15).Trim())).FirstOrDefault();
             byte[] body = new byte[length];
             for (int read = 0; read < length;) { int n = s.Read(body, read, length - read); if (n <= 0) break; read += n; }
             string target = first[1];
-            if (Uri.TryCreate(target, UriKind.Absolute, out Uri u)) target = u.PathAndQuery;
+            if (!target.StartsWith("/") && Uri.TryCreate(target, UriKind.Absolute, out Uri u)) target = u.PathAndQuery;
             string path = target.Split('?')[0];
             var form = Parse(target.Contains('?') ? target.Substring(target.IndexOf('?') + 1) : "");
             foreach (var kv in Parse(Encoding.UTF8.GetString(body))) form[kv.Key] = kv.Value;
             string reply;
-            lock (accounts) reply = Answer(path, form);
-            Console.WriteLine(first[0] + " " + path + " " + string.Join(" ", form.Where(kv => kv.Key != "save" && kv.Key != "s1").Select(kv => kv.Key + "=" + Short(kv.Value))) + " -> " + Short(reply));
-            byte[] data = Encoding.UTF8.GetBytes(reply);
-            byte[] header = Encoding.ASCII.GetBytes("HTTP/1.1 200 OK\r\nContent-Type: text/plain; charset=utf-8\r\nContent-Length: " + data.Length + "\r\nConnection: close\r\n\r\n");
+            lock (accounts) reply = tls || !path.StartsWith("/simulator/sync/") ? Answer(path, form) : null;
+            Console.WriteLine((tls ? "https " : "") + first[0] + " " + path + " " + string.Join(" ", form.Where(kv => kv.Key != "save" && kv.Key != "s1").Select(kv => kv.Key + "=" + Short(kv.Value))) + " -> " + Short(reply ?? "403 Forbidden"));
+            byte[] data = Encoding.UTF8.GetBytes(reply ?? "");
+            byte[] header = Encoding.ASCII.GetBytes("HTTP/1.1 " + (reply == null ? "403 Forbidden" : "200 OK") + "\r\nContent-Type: text/plain; charset=utf-8\r\nContent-Length: " + data.Length + "\r\nConnection: close\r\n\r\n");
             s.Write(header); s.Write(data);
         }
+    }
+
+    /// <summary>A certificate for the host name, issued by the authority (or, with none, self-signed as one).</summary>
+    static X509Certificate2 Issue(string host, X509Certificate2 authority)
+    {
+        ECDsa key = authority == null ? authorityKey : ECDsa.Create(ECCurve.NamedCurves.nistP256);
+        var request = new CertificateRequest("CN=" + host, key, HashAlgorithmName.SHA256);
+        request.CertificateExtensions.Add(new X509BasicConstraintsExtension(authority == null, false, 0, true));
+        if (authority == null) return request.CreateSelfSigned(DateTimeOffset.Now.AddDays(-1), DateTimeOffset.Now.AddYears(1));
+        var names = new SubjectAlternativeNameBuilder();
+        names.AddDnsName(host);
+        request.CertificateExtensions.Add(names.Build());
+        using (X509Certificate2 issued = request.Create(authority, DateTimeOffset.Now.AddDays(-1), DateTimeOffset.Now.AddDays(30), Guid.NewGuid().ToByteArray()))
+            return issued.CopyWithPrivateKey(key);
     }
 
     static string Short(string v) => v.Length > 60 ? v.Substring(0, 60) + "..." : v;
@@ -139,6 +173,7 @@ public static class GameServer
         for (int i = 0; i < args.Length; i++)
         {
             if (args[i] == "--city") city = args[++i];
+            else if (args[i] == "--cert") File.WriteAllText(args[++i], Authority.ExportCertificatePem());
             else if (args[i] == "--answer") answer = args[++i];
             else if (args[i] == "--ignore") ignore = true;
             else if (args[i] == "--weather") { string[] kv = args[++i].Split('='); weather[kv[0]] = kv[1]; }
