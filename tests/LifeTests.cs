@@ -87,7 +87,7 @@ public class LifeTests
     }
 
     [Fact]
-    public void ASaveWithoutShopsGamesOrPetsLoadsWithEmptyOnes()
+    public void ASaveWithoutShopsOrGamesLoadsWithEmptyOnes()
     {
         var p = Play.NewLife();
         p.Quit();
@@ -95,7 +95,6 @@ public class LifeTests
         p.Launch();
         Assert.DoesNotContain(null, Play.Data.shop);
         Assert.DoesNotContain(null, Play.Data.games);
-        Assert.DoesNotContain(null, Play.Data.a);
         Assert.Contains("7 ₽", p.Text);
     }
 

@@ -100,7 +100,6 @@ public class ServerTests
         Assert.Equal("Ann", Play.Data.name);
         r.Quit();
         UnityEngine.PlayerPrefs.SetString("sync", login + ";" + pass + ";x;");
-        UnityEngine.PlayerPrefs.SetString("pl", "");
         r.Launch();
         Assert.Equal("Main", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
     }
