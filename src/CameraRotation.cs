@@ -1,5 +1,4 @@
 using UnityEngine;
-using Boo.Lang.Runtime;
 
 /// <summary>
 /// Turns the object toward the target each frame, then subtracts currect from the angles.

@@ -1,6 +1,5 @@
 using System;
 using System.Collections;
-using Boo.Lang.Runtime;
 using UnityEngine;
 
 [Serializable]
@@ -217,7 +216,7 @@ public class EventsCont : MonoBehaviour
 	{
 		// Counts the run; at 5 the event is no longer picked.
 		c.data.events[v] = c.data.events[v] + 1;
-		Debug.Log(RuntimeServices.op_Addition("End event: ", cEvents[cEvent].name));
+		Debug.Log("End event: " + cEvents[cEvent].name);
 		FullEnd(events[v].door);
 	}
 

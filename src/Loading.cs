@@ -1,5 +1,4 @@
 using System;
-using Boo.Lang.Runtime;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
@@ -31,8 +30,8 @@ public class Loading : MonoBehaviour
 				string url = null;
 				syncData.AddField("log", syncLog[0]);
 				syncData.AddField("pass", syncLog[1]);
-				url = Uri.EscapeUriString(RuntimeServices.op_Addition(server, "getNum.php"));
-				url = RuntimeServices.op_Addition(url, RuntimeServices.op_Addition("?p=1&t=", (object) UnityEngine.Random.value));
+				url = Uri.EscapeUriString(server + "getNum.php");
+				url += "?p=1&t=" + UnityEngine.Random.value;
 				Debug.Log((object) url);
 				WWW www = new WWW(url, syncData);
 				yield return www;
@@ -46,19 +45,19 @@ public class Loading : MonoBehaviour
 							int i = 0;
 							while (i < ((Array)saves).Length)
 							{
-								url = Uri.EscapeUriString(string.Format(RuntimeServices.op_Addition(server, "get{0}.php"), i + 1));
-								url = RuntimeServices.op_Addition(url, RuntimeServices.op_Addition("?p=1&t=", (object) UnityEngine.Random.value));
+								url = Uri.EscapeUriString(string.Format(server + "get{0}.php", i + 1));
+								url += "?p=1&t=" + UnityEngine.Random.value;
 								www = new WWW(url, syncData);
 								yield return www;
 								if (string.IsNullOrEmpty(www.error) && www.text != "logerror" && www.text.Length > 0)
 								{
 									PlayerPrefs.SetString(saves[i], www.text);
-									Debug.Log((object) RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition("Loaded ", saves[i]), ":\n"), www.text));
+									Debug.Log("Loaded " + saves[i] + ":\n" + www.text);
 								}
 								i++;
 							}
 						}
-					PlayerPrefs.SetString("sync", RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(syncLog[0], ";"), syncLog[1]), ";"), syncLog[2]), ";"), syncLog[3]));
+					PlayerPrefs.SetString("sync", syncLog[0] + ";" + syncLog[1] + ";" + syncLog[2] + ";" + syncLog[3]);
 				}
 				loading = false;
 			}
@@ -94,12 +93,12 @@ public class Loading : MonoBehaviour
 		lText.text = Localization.GetText(366);
 		while (i < 4)
 		{
-			lText.text = RuntimeServices.op_Addition(lText.text, ".");
+			lText.text += ".";
 			i++;
 			if (i > 3)
 			{
 				loop++;
-				if (!RuntimeServices.EqualityOperator(async, null) && loop > 3 && !loading) async.allowSceneActivation = true;
+				if (async != null && loop > 3 && !loading) async.allowSceneActivation = true;
 				else
 				{
 					lText.text = Localization.GetText(366);

@@ -1,5 +1,4 @@
 using System;
-using Boo.Lang.Runtime;
 using UnityEngine;
 using UnityEngine.EventSystems;
 
@@ -78,7 +77,7 @@ public class Localization : MonoBehaviour
 			}
 		}
 
-		currentFile = ((TextAsset) Resources.Load(RuntimeServices.op_Addition(RuntimeServices.op_Addition(folder, "/"), saveName)));
+		currentFile = ((TextAsset) Resources.Load(folder + "/" + saveName));
 		text = currentFile.text.Split(new []{"\n"[0]});
 	}
 

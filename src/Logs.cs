@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Boo.Lang.Runtime;
 using UnityEngine;
 
 [Serializable]
@@ -104,7 +103,7 @@ public class Logs : MonoBehaviour
 		if (c != null) saves = JsonUtility.ToJson(c.data);
 		errorReport = JsonUtility.ToJson(reportErrors);
 		Debug.Log((object) errorReport);
-		string url = string.Format(RuntimeServices.op_Addition(server, "reg.php?log={0}&save={1}&l={2}"), WWW.EscapeURL(errorReport), WWW.EscapeURL(saves), WWW.EscapeURL(Localization.use.saveName));
+		string url = string.Format(server + "reg.php?log={0}&save={1}&l={2}", WWW.EscapeURL(errorReport), WWW.EscapeURL(saves), WWW.EscapeURL(Localization.use.saveName));
 		WWW www = new WWW(url);
 		yield return www;
 		if (c != null) {
@@ -120,7 +119,7 @@ public class Logs : MonoBehaviour
 				ignorebug = t[1] == "ignorebug";
 				if (t[2] == string.Empty) {
 					buttons[0].nameNum = 0;
-					buttons[0].name = RuntimeServices.op_Addition(RuntimeServices.op_Addition(Localization.GetText(300), c.Space()), Localization.GetText(305));
+					buttons[0].name = Localization.GetText(300) + c.Space() + Localization.GetText(305);
 					buttons[0].message = "AddComments";
 				}
 				else {
@@ -144,7 +143,7 @@ public class Logs : MonoBehaviour
 		int c;
 		c = 0;
 		while (c < v.Length) {
-			if (v[c] != "'"[0] && v[c] != "\""[0]) a = RuntimeServices.op_Addition(a, (object) v[c]);
+			if (v[c] != "'"[0] && v[c] != "\""[0]) a += v[c];
 			c++;
 		}
 		return a;
@@ -155,7 +154,7 @@ public class Logs : MonoBehaviour
 		addComments = true;
 		c.SetEventOption(8, false);
 		buttons[0].nameNum = 302;
-		c.helpText[1] = RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(Localization.GetText(311), (object) reportID), "\n"), Localization.GetText(304));
+		c.helpText[1] = Localization.GetText(311) + reportID + "\n" + Localization.GetText(304);
 		buttons[0].message = "SendComments";
 		c.SetOption(buttons);
 	}
@@ -163,7 +162,7 @@ public class Logs : MonoBehaviour
 	public virtual IEnumerator SendComments()
 	{
 		if (comments.Length > 1) {
-			string url = string.Format(RuntimeServices.op_Addition(server, "addComments.php?id={0}&comments={1}"), reportID, WWW.EscapeURL(comments));
+			string url = string.Format(server + "addComments.php?id={0}&comments={1}", reportID, WWW.EscapeURL(comments));
 			buttons[0].nameNum = 299;
 			buttons[0].message = string.Empty;
 			c.SetOption(buttons);
@@ -178,7 +177,7 @@ public class Logs : MonoBehaviour
 	{
 		AddComments();
 		c.SetEventOption(8, false);
-		c.helpText[1] = RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(Localization.GetText(311), (object) reportID), "\n"), Localization.GetText(308)), "\n"), devanswer);
+		c.helpText[1] = Localization.GetText(311) + reportID + "\n" + Localization.GetText(308) + "\n" + devanswer;
 		c.SetOption(buttons);
 	}
 

@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using System.Linq;
 
-using Boo.Lang.Runtime;
 
 [System.Serializable]
 public class PC : MonoBehaviour
@@ -270,7 +269,7 @@ public class PC : MonoBehaviour
 		
 		Item h = null;
 		for (int i = 1; i <= v.Length; i++) {
-			if (!RuntimeServices.EqualityOperator(v[i - 1], null)) {
+			if (v[i - 1] != null) {
 				
 				if (!main) h = GetContItem(i);
 				if (openItem == 0 || openItem == i) {
@@ -279,9 +278,9 @@ public class PC : MonoBehaviour
 					// Cards more than about 1.675 guiX left of centre are culled unless they are
 					// the opened item.
 					if (openItem == i || !(b.x < (Screen.width / 2)- Cont.guiX * 1.675f)) {
-						object d;
+						bool d;
 
-						d = null;
+						d = false;
 						
 						// Labels stop past 0.6 guiX right of centre and full cards past 0.3 guiX.
 						// Between 0.3 and 1.7, the card is clipped to a width g ending at 1.6 guiX
@@ -290,11 +289,11 @@ public class PC : MonoBehaviour
 							
 							GUI.Label(new Rect(b.x, b.y + Cont.guiX * 1.275f, b.width, b.height - Cont.guiX * 0.5f), Localization.GetText(v[i - 1].nameNum));
 							
-							if (!RuntimeServices.EqualityOperator(h, null) && v[i - 1].price != 0) {
+							if (h != null && v[i - 1].price != 0) {
 								skin.label.normal.textColor = new Color(1, 0.45f, 0);
 								string e;
 								e = string.Empty;
-								if (!RuntimeServices.EqualityOperator(h, null)) if (h.s) e = Localization.GetText(131); else if (h.o) e = Localization.GetText(132);
+								if (h != null) if (h.s) e = Localization.GetText(131); else if (h.o) e = Localization.GetText(132);
 								if (string.IsNullOrEmpty(e)) e = v[i - 1].price + " ₽";
 								GUI.Label(new Rect(b.x, b.y + Cont.guiX * 1.45f, b.width, b.height - Cont.guiX * 0.5f), e);
 								GUI.DrawTexture(new Rect(b.x, b.y + Cont.guiX * 1.2f, b.width, b.height - Cont.guiX * 0.2f), shop[1]);
@@ -355,7 +354,7 @@ public class PC : MonoBehaviour
 						// eventNum, it starts that event. A message is sent to cont when one is
 						// given, in which case the shop is closed first; otherwise it goes to this
 						// object.
-						if (RuntimeServices.ToBool(d) && string.IsNullOrEmpty(c.helpText[0])) if (string.IsNullOrEmpty(v[i - 1].message)) if (v[i - 1].eventNum == 0) if (main) {
+						if (d && string.IsNullOrEmpty(c.helpText[0])) if (string.IsNullOrEmpty(v[i - 1].message)) if (v[i - 1].eventNum == 0) if (main) {
 							openMainItem = i;
 							line = 0;
 						} else openItem = i;

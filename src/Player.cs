@@ -1,9 +1,7 @@
-using Boo.Lang.Runtime;
 using System;
 using System.Collections;
 using System.Runtime.CompilerServices;
 using UnityEngine;
-using UnityScript.Lang;
 
 [Serializable]
 public class Player : MonoBehaviour
@@ -946,7 +944,7 @@ public class Player : MonoBehaviour
     {
         // Converts a percentage of the current fill into whole percent steps, e.g. v 50 at 80%
         // gives 40 steps.
-        StartCoroutine(PlusStates(s, (int)(UnityBuiltins.parseFloat(v) / 100f * UnityBuiltins.parseFloat(Percent(states[s])))));
+        StartCoroutine(PlusStates(s, (int)(v / 100f * Percent(states[s]))));
     }
     public virtual void DisableAction()
     {

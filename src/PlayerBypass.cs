@@ -1,5 +1,4 @@
 using UnityEngine;
-using Boo.Lang.Runtime;
 
 /// <summary>
 /// Keeps the character out of the quadrant beyond (x, z) while it is inside this trigger and

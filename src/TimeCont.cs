@@ -1,4 +1,3 @@
-using Boo.Lang.Runtime;
 using System;
 using System.Collections;
 using UnityEngine;
@@ -67,7 +66,7 @@ public class TimeCont : MonoBehaviour
 
     public virtual void SaveDate()
     {
-        string str = RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition((object)time.Year, ";"), (object)time.DayOfYear), ";"), (object)time.Hour), ";"), (object)time.Minute), ";"), (object)time.Second), ";");
+        string str = time.Year + ";" + time.DayOfYear + ";" + time.Hour + ";" + time.Minute + ";" + time.Second + ";";
         PlayerPrefs.SetString("date", str);
     }
 
@@ -83,7 +82,7 @@ public class TimeCont : MonoBehaviour
 
         if (diffInSeconds < 0)
         {
-            Debug.Log(RuntimeServices.op_Addition("Time Error: ", (object)diffInSeconds));
+            Debug.Log("Time Error: " + diffInSeconds);
             // Clock moved back by over an hour triggers TimeMachine after the frame ends. Any
             // negative gap is then treated as zero.
             if (diffInSeconds < -3600)

@@ -1,6 +1,5 @@
 using System;
 using System.Collections;
-using Boo.Lang.Runtime;
 using UnityEngine;
 
 [Serializable]
@@ -65,7 +64,7 @@ public class fps : MonoBehaviour
 	{
 		if (showFPS && fpsOut != 0)
 		{
-			GUI.Label(new Rect(10f, Screen.height - 30, 200f, 50f), RuntimeServices.op_Addition("FPS: ", fpsOut));
+			GUI.Label(new Rect(10f, Screen.height - 30, 200f, 50f), "FPS: " + fpsOut);
 		}
 	}
 

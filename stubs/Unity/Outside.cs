@@ -1,10 +1,9 @@
 // Stand-ins for the outside code the game calls besides Unity, written from those calls:
-// Boo.Lang / UnityScript.Lang (the UnityScript runtime helpers), iTween (a small real tween),
+// Boo.Lang (the callable interface of the UnityScript runtime), iTween (a small real tween),
 // Assets.SimpleAndroidNotifications (device notifications: kept in a list) and
 // UnityEngine.Advertisements (an ad service: an ad is shown as the app going to the background and back).
 using System;
 using System.Collections.Generic;
-using System.Globalization;
 using System.Linq;
 using UnityEngine;
 using UnityStandIn;
@@ -12,30 +11,6 @@ using UnityStandIn;
 namespace Boo.Lang
 {
     public interface ICallable { object Call(object[] args); }
-}
-
-namespace Boo.Lang.Runtime
-{
-    public static class RuntimeServices
-    {
-        public static string op_Addition(string a, string b) => a + b;
-        public static string op_Addition(string a, object b) => a + Convert.ToString(b, CultureInfo.InvariantCulture);
-        public static string op_Addition(object a, string b) => Convert.ToString(a, CultureInfo.InvariantCulture) + b;
-        public static bool EqualityOperator(object a, object b)
-        {
-            if (a is UnityEngine.Object || b is UnityEngine.Object) return (a as UnityEngine.Object) == (b as UnityEngine.Object);
-            return a == null ? b == null : a.Equals(b);
-        }
-        public static bool ToBool(object o) => o is bool b ? b : o != null;
-    }
-}
-
-namespace UnityScript.Lang
-{
-    public static class UnityBuiltins
-    {
-        public static float parseFloat(object v) => Convert.ToSingle(v, CultureInfo.InvariantCulture);
-    }
 }
 
 public static class iTween
