@@ -47,7 +47,7 @@ public class ArmTrashGame : MonoBehaviour
 	{
 		pressed = false;
 		// Vertical drag as a fraction of screen height; a drag of 0.2 or less does not throw.
-		float scrollDist = Mathf.Abs(mousePos.y / (float)Screen.height - Input.mousePosition.y / (float)Screen.height);
+		float scrollDist = Mathf.Abs(mousePos.y / Screen.height - Input.mousePosition.y / Screen.height);
 		if (!(scrollDist <= 0.2f))
 		{
 			tg.HideArrow();
@@ -58,18 +58,18 @@ public class ArmTrashGame : MonoBehaviour
 			yield return new WaitForSeconds(a["gameArmDrop"].length / 3f);
 			// Width a 16:9 portrait area would take at this height; on wider screens the centre
 			// and the touch are moved left by an eighth of the extra width.
-			float dropZone = (float)(Screen.height / 16 * 9);
+			float dropZone = Screen.height / 16 * 9;
 			float cMousePos = Input.mousePosition.x;
 			xPos = Screen.width / 2;
-			if (dropZone < (float)Screen.width)
+			if (dropZone < Screen.width)
 			{
-				xPos -= ((float)Screen.width - dropZone) / 8f;
-				cMousePos -= ((float)Screen.width - dropZone) / 8f;
+				xPos -= (Screen.width - dropZone) / 8f;
+				cMousePos -= (Screen.width - dropZone) / 8f;
 			}
 			// Horizontal offset from the centre, scaled so the width of the drop zone maps to a
 			// yaw of about ±60 degrees.
 			float dir = (cMousePos - xPos) / dropZone / 1.5f;
-			float force = Input.mousePosition.y / (float)Screen.height;
+			float force = Input.mousePosition.y / Screen.height;
 			Vector3 angles = paperSpawn.localEulerAngles;
 			angles.y = dir * 90f;
 			paperSpawn.localEulerAngles = angles;

@@ -178,12 +178,12 @@ public class CameraCont : MonoBehaviour
             // back to the limit.
             if (!(shift.x <= 0) && !swipingX && dir == 0)
             {
-                shift.x = Mathf.MoveTowards(shift.x, (float)0, 5 * Time.deltaTime);
+                shift.x = Mathf.MoveTowards(shift.x, 0, 5 * Time.deltaTime);
                 overshoot = shift.x;
             }
             else if (!(shift.y <= 0) && !swipingY && dir == 1)
             {
-                shift.y = Mathf.MoveTowards(shift.y, (float)0, 5 * Time.deltaTime);
+                shift.y = Mathf.MoveTowards(shift.y, 0, 5 * Time.deltaTime);
                 overshoot = shift.y;
             }
         }

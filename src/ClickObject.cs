@@ -173,7 +173,7 @@ public class ClickObject : MonoBehaviour {
 		        // submenu instead.
 		        if(nootropNum != 0)
 		            if(nootropNum != cca + 1)
-		                c.DoubleButton(new Vector2(c.cCurrect.x + Cont.guiX * 1.6f, c.cCurrect.y + Cont.guiX * (0.525f * (float)nootropNum)), 0);
+		                c.DoubleButton(new Vector2(c.cCurrect.x + Cont.guiX * 1.6f, c.cCurrect.y + Cont.guiX * (0.525f * nootropNum)), 0);
 
 		        RenderSelectAction(actions, objName, false, sideButton);
 

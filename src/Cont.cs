@@ -164,7 +164,7 @@ public class Cont : MonoBehaviour
             json = json.Replace("\"stat\":", "\"s\":");
             json = json.Replace("\"order\":", "\"o\":");
             json = json.Replace("\"timer\":", "\"t\":");
-            data = (GameData)JsonUtility.FromJson(json, typeof(GameData));
+            data = JsonUtility.FromJson<GameData>(json);
             loaded = true;
         }
 
@@ -197,7 +197,7 @@ public class Cont : MonoBehaviour
         if (data.wl == null) data.wl = new WorkLearning();
 
         data.figures = RestoreScript.Restore(data.figures, figures.Length);
-        data.events = RestoreScript.Restore(data.events, ((EventsCont)GetComponent(typeof(EventsCont))).events.Length);
+        data.events = RestoreScript.Restore(data.events, GetComponent<EventsCont>().events.Length);
 
         data.shop[3].items[0].s = true;
         data.shop[6].items[0].s = true;
@@ -384,7 +384,7 @@ public class Cont : MonoBehaviour
         {
             string json = PlayerPrefs.GetString("weather");
 
-            if (!string.IsNullOrEmpty(json) && CheckJson(json)) cWeather = (CurrentWeather)JsonUtility.FromJson(json, typeof(CurrentWeather));
+            if (!string.IsNullOrEmpty(json) && CheckJson(json)) cWeather = JsonUtility.FromJson<CurrentWeather>(json);
 
             if (TimeCont.use.time.Hour != cWeather.hour || string.IsNullOrEmpty(cWeather.name))
             {
@@ -489,7 +489,7 @@ public class Cont : MonoBehaviour
 
         if (string.IsNullOrEmpty(www.error) && CheckJson(www.text))
         {
-            LoadCity lc = (LoadCity)JsonUtility.FromJson(www.text, typeof(LoadCity));
+            LoadCity lc = JsonUtility.FromJson<LoadCity>(www.text);
             city = lc.city;
 
             PlayerPrefs.SetString("city", city);
@@ -987,7 +987,7 @@ public class Cont : MonoBehaviour
         {
             ResetText();
 
-            player.eatSprite.sprite = ((SpriteRenderer)eats[data.cEat].obj.GetComponent(typeof(SpriteRenderer))).sprite;
+            player.eatSprite.sprite = eats[data.cEat].obj.GetComponent<SpriteRenderer>().sprite;
             TrashPlus(eats[data.cEat].trash);
             StartCoroutine(EatFalse());
             StartCoroutine(player.Eat());
@@ -1035,7 +1035,7 @@ public class Cont : MonoBehaviour
                     {
                         data.shop[0].cUse = i + 1;
 
-                        ((MeshRenderer)pillowArm.GetComponent(typeof(MeshRenderer))).material.SetTexture("_MainTex", pillowsSet[i].tex[0]);
+                        pillowArm.GetComponent<MeshRenderer>().material.SetTexture("_MainTex", pillowsSet[i].tex[0]);
                         pillowArm.SetActive(true);
 
                         player.arm[0].SetActive(false);
@@ -1323,7 +1323,7 @@ public class Cont : MonoBehaviour
                 Vector2 cTV = new Vector2();
 
                 if (bigOptionButton) buttonSize = 3.5f;
-                else if (helpTextOption.Length > 1) buttonSize = 3.5f / (float)helpTextOption.Length;
+                else if (helpTextOption.Length > 1) buttonSize = 3.5f / helpTextOption.Length;
                 else buttonSize = 2;
 
                 if (cTex != null)
@@ -2059,7 +2059,7 @@ public class Cont : MonoBehaviour
                 if (j < pillows.Length)
                 {
                     pillows[j].SetActive(true);
-                    ((MeshRenderer)pillows[j].GetComponent(typeof(MeshRenderer))).material.SetTexture("_MainTex", pillowsSet[i].tex[0]);
+                    pillows[j].GetComponent<MeshRenderer>().material.SetTexture("_MainTex", pillowsSet[i].tex[0]);
                 }
             }
 
@@ -2083,7 +2083,7 @@ public class Cont : MonoBehaviour
 
     public virtual void PillowTex(bool v)
     {
-        ((MeshRenderer)pillows[0].GetComponent(typeof(MeshRenderer))).material.SetTexture("_MainTex", v ? pillowsSet[data.shop[0].cUse - 1].tex[1] : pillowsSet[data.shop[0].cUse - 1].tex[0]);
+        pillows[0].GetComponent<MeshRenderer>().material.SetTexture("_MainTex", v ? pillowsSet[data.shop[0].cUse - 1].tex[1] : pillowsSet[data.shop[0].cUse - 1].tex[0]);
 
         data.pillowBack = v;
     }
@@ -2252,7 +2252,7 @@ public class Cont : MonoBehaviour
 
     public virtual void CloseAllClickObjects()
     {
-        ClickObject[] cObj = (ClickObject[])FindObjectsOfType(typeof(ClickObject));
+        ClickObject[] cObj = FindObjectsOfType<ClickObject>();
         for (int i = 0; i < cObj.Length; i++) if (cObj[i] != this && cObj[i].actions.Length > 0) StartCoroutine(cObj[i].GUIStat(false, true));
     }
 

@@ -32,7 +32,7 @@ public class Loading : MonoBehaviour
 				syncData.AddField("pass", syncLog[1]);
 				url = Uri.EscapeUriString(server + "getNum.php");
 				url += "?p=1&t=" + UnityEngine.Random.value;
-				Debug.Log((object) url);
+				Debug.Log(url);
 				WWW www = new WWW(url, syncData);
 				yield return www;
 				if (string.IsNullOrEmpty(www.error))
@@ -40,7 +40,7 @@ public class Loading : MonoBehaviour
 					if (CheckCode(www.text) && (CheckCode(syncLog[2]) || syncLog[2] == string.Empty))
 						if (syncLog[2].Length > 0 && Int32.Parse(www.text) > Int32.Parse(syncLog[2]) || syncLog[2] == string.Empty)
 						{
-							Debug.Log((object) "load");
+							Debug.Log("load");
 							syncLog[2] = www.text;
 							int i = 0;
 							while (i < ((Array)saves).Length)

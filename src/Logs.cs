@@ -88,7 +88,7 @@ public class Logs : MonoBehaviour
 	public virtual IEnumerator BugReport()
 	{
 		reported = true;
-		Debug.Log((object) "BugReport");
+		Debug.Log("BugReport");
 		string saves = null;
 		MainError reportErrors = new MainError();
 		reportErrors.version = Application.version;
@@ -102,12 +102,12 @@ public class Logs : MonoBehaviour
 		}
 		if (c != null) saves = JsonUtility.ToJson(c.data);
 		errorReport = JsonUtility.ToJson(reportErrors);
-		Debug.Log((object) errorReport);
+		Debug.Log(errorReport);
 		string url = string.Format(server + "reg.php?log={0}&save={1}&l={2}", WWW.EscapeURL(errorReport), WWW.EscapeURL(saves), WWW.EscapeURL(Localization.use.saveName));
 		WWW www = new WWW(url);
 		yield return www;
 		if (c != null) {
-			Debug.Log((object) www.text);
+			Debug.Log(www.text);
 			buttons = new ChildEvent[2];
 			buttons[0] = c.CreateButton(string.Empty, 0, string.Empty, 0);
 			buttons[1] = c.CreateButton(string.Empty, 92, "Quit", 0);
@@ -183,7 +183,7 @@ public class Logs : MonoBehaviour
 
 	public virtual void ResetBug()
 	{
-		Debug.Log((object) "ResetBug");
+		Debug.Log("ResetBug");
 		gameError = false;
 		addComments = false;
 		ignorebug = false;

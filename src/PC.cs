@@ -550,7 +550,7 @@ public class PC : MonoBehaviour
 						// The shop item is copied through a JSON round trip so that setting
 						// groupNum and itemNum on the order entry leaves the catalogue item as it
 						// was.
-						cOrders[cnt] = ((OrderItem) JsonUtility.FromJson(JsonUtility.ToJson(item[i].item[l]), typeof(OrderItem)));
+						cOrders[cnt] = JsonUtility.FromJson<OrderItem>(JsonUtility.ToJson(item[i].item[l]));
 						cOrders[cnt].groupNum = i;
 						cOrders[cnt].itemNum = l;
 						cnt++;

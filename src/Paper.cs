@@ -29,7 +29,7 @@ public class Paper : MonoBehaviour
 			{
 				if (t == null)
 				{
-					t = (TrashGame)FindObjectOfType(typeof(TrashGame));
+					t = FindObjectOfType<TrashGame>();
 				}
 				if (t != null)
 				{

@@ -12,7 +12,7 @@ public class RestoreScript : MonoBehaviour
             v = new float[num];
             for (int index = 0; index < num; index++)
             {
-                v[index] = (float)0;
+                v[index] = 0;
                 if (index < old.Length) v[index] = old[index];
             }
             Debug.Log("Restored float");
@@ -29,7 +29,7 @@ public class RestoreScript : MonoBehaviour
             v = new double[num];
             for (int index = 0; index < num; index++)
             {
-                v[index] = (double)0;
+                v[index] = 0;
                 if (index < old.Length) v[index] = old[index];
             }
             Debug.Log("Restored double");

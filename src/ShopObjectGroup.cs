@@ -23,8 +23,8 @@ public class ShopObjectGroup : MonoBehaviour
 
     public virtual void SetOptions()
     {
-        this.co = (ClickObject)GetComponent(typeof(ClickObject));
-        this.pc = (PC)FindObjectOfType(typeof(PC));
+        this.co = GetComponent<ClickObject>();
+        this.pc = FindObjectOfType<PC>();
         ObjectAction[] created;
         if (this.child == -1) created = new MainActions[this.pc.item[this.itemNum].item.Length]; else created = new ChildAction[this.pc.item[this.itemNum].item.Length];
         ObjectAction[] actions = created;
@@ -35,7 +35,7 @@ public class ShopObjectGroup : MonoBehaviour
             if (this.child == -1) actions[index] = new MainActions(); else actions[index] = new ChildAction();
             actions[index].name = this.pc.item[this.itemNum].item[index].name;
             actions[index].nameNum = this.pc.item[this.itemNum].item[index].nameNum;
-            actions[index].controller = ((Cont)FindObjectOfType(typeof(Cont))).gameObject;
+            actions[index].controller = FindObjectOfType<Cont>().gameObject;
             actions[index].textColor = Color.white;
             actions[index].message = this.message;
             actions[index].messageNum = index;

@@ -3,5 +3,5 @@ using UnityEngine;
 [Serializable]
 public class ShopObjectGroupReset : MonoBehaviour
 {
-    public virtual void Reset() => ((ShopObjectGroup)GetComponent(typeof(ShopObjectGroup))).SetOptions();
+    public virtual void Reset() => GetComponent<ShopObjectGroup>().SetOptions();
 }

@@ -58,7 +58,7 @@ public class StreetGame : MonoBehaviour
 		{
 			Debug.Log(hs[c].name, hs[c].gameObject);
 		}
-		Animation a = (Animation)hs[c].GetComponent(typeof(Animation));
+		Animation a = hs[c].GetComponent<Animation>();
 		a.clip = clips[UnityEngine.Random.Range(0, clips.Length)];
 		if (rand)
 		{

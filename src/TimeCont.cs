@@ -58,7 +58,7 @@ public class TimeCont : MonoBehaviour
                 numArray[i] = Convert.ToInt32(strArray[i]);
             // Year and day-of-year are rebuilt as January 1 plus (day - 1) days, e.g. day 32 gives
             // February 1.
-            oldTime = new DateTime(numArray[0], 1, 1, numArray[2], numArray[3], numArray[4]).AddDays((double)(numArray[1] - 1));
+            oldTime = new DateTime(numArray[0], 1, 1, numArray[2], numArray[3], numArray[4]).AddDays(numArray[1] - 1);
             oldTimeText = oldTime.ToString();
             StartCoroutine(DateDiff());
         }

@@ -77,7 +77,7 @@ public partial class TrashGame : MonoBehaviour
 	public virtual void NextMove()
 	{
 		// Wind of 1.0 to 2.9 in steps of 0.1, since the integer Range leaves out 30.
-		speed = (float)UnityEngine.Random.Range(10, 30) / 10f;
+		speed = UnityEngine.Random.Range(10, 30) / 10f;
 		c.fan["ventilator"].speed = speed / 1.5f;
 		gObjs[2].SetActive(true);
 	}
@@ -87,7 +87,7 @@ public partial class TrashGame : MonoBehaviour
 		if (string.IsNullOrEmpty(c.helpText[0]))
 		{
 			c.GUICurrent(gObjs[1].transform.position, new Vector2((0f - Cont.guiX) * 0.25f, Cont.guiX * 0.1f));
-			GUI.Label(new Rect(c.cCurrect.x, (float)Screen.height - c.cCurrect.y, Cont.guiX * 1.65f, Cont.guiX * 0.55f), " ⇒ " + speed, c.TextStyle);
+			GUI.Label(new Rect(c.cCurrect.x, Screen.height - c.cCurrect.y, Cont.guiX * 1.65f, Cont.guiX * 0.55f), " ⇒ " + speed, c.TextStyle);
 		}
 		if (firstMove)
 		{
@@ -98,7 +98,7 @@ public partial class TrashGame : MonoBehaviour
 			Color color = GUI.color;
 			color.a = alpha;
 			GUI.color = color;
-			GUI.DrawTexture(new Rect(((float)Screen.width - num) / 2f, (float)Screen.height * (1.65f - ((!(fmTimer > 1f)) ? fmTimer : 1f)), num, Screen.height / 2), arrowGUI);
+			GUI.DrawTexture(new Rect((Screen.width - num) / 2f, Screen.height * (1.65f - ((!(fmTimer > 1f)) ? fmTimer : 1f)), num, Screen.height / 2), arrowGUI);
 			GUI.color = Color.white;
 		}
 	}

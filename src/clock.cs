@@ -21,7 +21,7 @@ public class clock : MonoBehaviour
 		// Day 112 of the year uses the earth texture.
 		if (t.time.DayOfYear == 112)
 		{
-			Material material = ((MeshRenderer)GetComponent(typeof(MeshRenderer))).material;
+			Material material = GetComponent<MeshRenderer>().material;
 			material.SetTexture("_MainTex", earth);
 		}
 	}
@@ -45,7 +45,7 @@ public class clock : MonoBehaviour
 		eulerAngles3.z = (float)num;
 		obj[1].transform.eulerAngles = eulerAngles3;
 		// 6 degrees per second, plus t.timer so the hand moves smoothly between whole seconds.
-		num = time * 6.0 + 90.0 + (double)(t.timer * 6f);
+		num = time * 6.0 + 90.0 + t.timer * 6f;
 		eulerAngles5 = obj[2].transform.eulerAngles;
 		eulerAngles5.z = (float)num;
 		obj[2].transform.eulerAngles = eulerAngles5;

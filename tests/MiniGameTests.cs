@@ -79,7 +79,7 @@ public class StreetGameTests
         Assert.Equal(1, Play.C.games.cGame);
         p.Back();
         p.Wait(2);
-        var hand = (ArmStreetGame)UnityEngine.Object.FindObjectOfType(typeof(ArmStreetGame));
+        var hand = UnityEngine.Object.FindObjectOfType<ArmStreetGame>();
         for (int throws = 0; throws < 10; throws++)
         {
             int points = Play.Data.games[1].p;

@@ -44,14 +44,9 @@ namespace UnityEngine
             return (T)map[original];
         }
 
-        public static Object FindObjectOfType(Type t) => FindObjectsOfType(t).FirstOrDefault();
-        public static Object[] FindObjectsOfType(Type t)
-        {
-            var found = Engine.objects.Where(g => g.activeInHierarchy).SelectMany(g => g.components).Where(c => t.IsInstanceOfType(c)).ToList();
-            Array a = Array.CreateInstance(t, found.Count);
-            for (int i = 0; i < found.Count; i++) a.SetValue(found[i], i);
-            return (Object[])a;
-        }
+        public static T FindObjectOfType<T>() where T : Object => FindObjectsOfType<T>().FirstOrDefault();
+        public static T[] FindObjectsOfType<T>() where T : Object =>
+            Engine.objects.Where(g => g.activeInHierarchy).SelectMany(g => g.components).OfType<T>().ToArray();
     }
 
     public sealed class GameObject : Object
