@@ -3,14 +3,14 @@ using UnityEngine;
 [Serializable]
 public class RestoreScript : MonoBehaviour
 {
-    public static float[] Restore(float[] v, int num)
+    public static float[] Restore(float[] v, int length)
     {
-        if (v == null) v = new float[num];
-        if (v.Length < num)
+        if (v == null) v = new float[length];
+        if (v.Length < length)
         {
             float[] old = v;
-            v = new float[num];
-            for (int index = 0; index < num; index++)
+            v = new float[length];
+            for (int index = 0; index < length; index++)
             {
                 v[index] = 0;
                 if (index < old.Length) v[index] = old[index];
@@ -20,14 +20,14 @@ public class RestoreScript : MonoBehaviour
         return v;
     }
 
-    public static double[] Restore(double[] v, int num)
+    public static double[] Restore(double[] v, int length)
     {
-        if (v == null) v = new double[num];
-        if (v.Length < num)
+        if (v == null) v = new double[length];
+        if (v.Length < length)
         {
             double[] old = v;
-            v = new double[num];
-            for (int index = 0; index < num; index++)
+            v = new double[length];
+            for (int index = 0; index < length; index++)
             {
                 v[index] = 0;
                 if (index < old.Length) v[index] = old[index];
@@ -37,14 +37,14 @@ public class RestoreScript : MonoBehaviour
         return v;
     }
 
-    public static int[] Restore(int[] v, int num)
+    public static int[] Restore(int[] v, int length)
     {
-        if (v == null) v = new int[num];
-        if (v.Length < num)
+        if (v == null) v = new int[length];
+        if (v.Length < length)
         {
             int[] old = v;
-            v = new int[num];
-            for (int index = 0; index < num; index++)
+            v = new int[length];
+            for (int index = 0; index < length; index++)
             {
                 v[index] = 0;
                 if (index < old.Length) v[index] = old[index];
@@ -54,14 +54,14 @@ public class RestoreScript : MonoBehaviour
         return v;
     }
 
-    public static bool[] Restore(bool[] v, int num)
+    public static bool[] Restore(bool[] v, int length)
     {
-        if (v == null) v = new bool[num];
-        if (v.Length < num)
+        if (v == null) v = new bool[length];
+        if (v.Length < length)
         {
             bool[] old = v;
-            v = new bool[num];
-            for (int index = 0; index < num; index++)
+            v = new bool[length];
+            for (int index = 0; index < length; index++)
             {
                 v[index] = false;
                 if (index < old.Length) v[index] = old[index];
@@ -71,14 +71,14 @@ public class RestoreScript : MonoBehaviour
         return v;
     }
 
-    public static ShopSave[] Restore(ShopSave[] v, int num)
+    public static ShopSave[] Restore(ShopSave[] v, int length)
     {
         if (v == null) v = new ShopSave[0];
-        if (v.Length < num)
+        if (v.Length < length)
         {
             ShopSave[] old = v;
-            v = new ShopSave[num];
-            for (int index = 0; index < num; index++)
+            v = new ShopSave[length];
+            for (int index = 0; index < length; index++)
             {
                 v[index] = new ShopSave();
                 if (index < old.Length) v[index] = old[index];
@@ -88,14 +88,14 @@ public class RestoreScript : MonoBehaviour
         return v;
     }
 
-    public static GameSave[] Restore(GameSave[] v, int num)
+    public static GameSave[] Restore(GameSave[] v, int length)
     {
         if (v == null) v = new GameSave[0];
-        if (v.Length < num)
+        if (v.Length < length)
         {
             GameSave[] old = v;
-            v = new GameSave[num];
-            for (int index = 0; index < num; index++)
+            v = new GameSave[length];
+            for (int index = 0; index < length; index++)
             {
                 v[index] = new GameSave();
                 if (index < old.Length) v[index] = old[index];
@@ -105,14 +105,14 @@ public class RestoreScript : MonoBehaviour
         return v;
     }
 
-    public static Item[] Restore(Item[] v, int num)
+    public static Item[] Restore(Item[] v, int length)
     {
         if (v == null) v = new Item[0];
-        if (v.Length < num)
+        if (v.Length < length)
         {
             Item[] old = v;
-            v = new Item[num];
-            for (int index = 0; index < num; index++)
+            v = new Item[length];
+            for (int index = 0; index < length; index++)
             {
                 v[index] = new Item();
                 if (index < old.Length) v[index] = old[index];
@@ -122,14 +122,14 @@ public class RestoreScript : MonoBehaviour
         return v;
     }
 
-    public static AnimalClass[] Restore(AnimalClass[] v, int num)
+    public static AnimalClass[] Restore(AnimalClass[] v, int length)
     {
         if (v == null) v = new AnimalClass[0];
-        if (v.Length < num)
+        if (v.Length < length)
         {
             AnimalClass[] old = v;
-            v = new AnimalClass[num];
-            for (int index = 0; index < num; index++)
+            v = new AnimalClass[length];
+            for (int index = 0; index < length; index++)
             {
                 v[index] = new AnimalClass();
                 if (index < old.Length) v[index] = old[index];

@@ -27,8 +27,8 @@ public class StreetGame : MonoBehaviour
 	{
 		// Day-of-year 59 or less, or 335 or more, swaps in the winter sprites; in a leap year day
 		// 335 is already one day into December.
-		int num = TimeCont.use.time.DayOfYear;
-		if (num <= 59 || num >= 335)
+		int day = TimeCont.use.time.DayOfYear;
+		if (day <= 59 || day >= 335)
 		{
 			wsr[0].sprite = ws[0];
 			wsr[1].sprite = ws[1];
@@ -86,10 +86,6 @@ public class StreetGame : MonoBehaviour
 	}
 
 	public virtual void NextMove()
-	{
-	}
-
-	public virtual void Main()
 	{
 	}
 }

@@ -91,19 +91,15 @@ public partial class TrashGame : MonoBehaviour
 		}
 		if (firstMove)
 		{
-			float num = Screen.height / 16 * 9;
+			float width = Screen.height / 16 * 9;
 			GUI.color = c.times[c.cTime].guiColor;
 			// Fully opaque for the first half of the cycle, then fades to zero.
 			float alpha = (fmTimer <= 1f) ? 1f : (2f - fmTimer);
 			Color color = GUI.color;
 			color.a = alpha;
 			GUI.color = color;
-			GUI.DrawTexture(new Rect((Screen.width - num) / 2f, Screen.height * (1.65f - ((!(fmTimer > 1f)) ? fmTimer : 1f)), num, Screen.height / 2), arrowGUI);
+			GUI.DrawTexture(new Rect((Screen.width - width) / 2f, Screen.height * (1.65f - ((!(fmTimer > 1f)) ? fmTimer : 1f)), width, Screen.height / 2), arrowGUI);
 			GUI.color = Color.white;
 		}
-	}
-
-	public virtual void Main()
-	{
 	}
 }

@@ -28,27 +28,24 @@ public class clock : MonoBehaviour
 
 	public virtual void Update()
 	{
-		Vector3 eulerAngles;
-		Vector3 eulerAngles3;
-		Vector3 eulerAngles5;
 		// Seconds since midnight, 0 to 86399.
 		time = t.time.Hour * 3600 + t.time.Minute * 60 + t.time.Second;
 		// 43200 s in 12 hours over 360 degrees is 120 s per degree; the 90 offset sets the dial's
 		// zero.
-		double num = time / 120.0 + 90.0;
-		eulerAngles = obj[0].transform.eulerAngles;
-		eulerAngles.z = (float)num;
+		double angle = time / 120.0 + 90.0;
+		Vector3 eulerAngles = obj[0].transform.eulerAngles;
+		eulerAngles.z = (float)angle;
 		obj[0].transform.eulerAngles = eulerAngles;
 		// 3600 s over 360 degrees is 10 s per degree.
-		num = time / 10.0 + 90.0;
-		eulerAngles3 = obj[1].transform.eulerAngles;
-		eulerAngles3.z = (float)num;
-		obj[1].transform.eulerAngles = eulerAngles3;
+		angle = time / 10.0 + 90.0;
+		eulerAngles = obj[1].transform.eulerAngles;
+		eulerAngles.z = (float)angle;
+		obj[1].transform.eulerAngles = eulerAngles;
 		// 6 degrees per second, plus t.timer so the hand moves smoothly between whole seconds.
-		num = time * 6.0 + 90.0 + t.timer * 6f;
-		eulerAngles5 = obj[2].transform.eulerAngles;
-		eulerAngles5.z = (float)num;
-		obj[2].transform.eulerAngles = eulerAngles5;
+		angle = time * 6.0 + 90.0 + t.timer * 6f;
+		eulerAngles = obj[2].transform.eulerAngles;
+		eulerAngles.z = (float)angle;
+		obj[2].transform.eulerAngles = eulerAngles;
 	}
 
 	public virtual void OnMouseDown()
@@ -64,9 +61,5 @@ public class clock : MonoBehaviour
 				c.helpText[1] = c.helpText[1] + "\nС Днем Земли!";
 			}
 		}
-	}
-
-	public virtual void Main()
-	{
 	}
 }

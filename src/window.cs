@@ -25,26 +25,20 @@ public class window : MonoBehaviour
     {
         cColor = c.times[0].dirLight;
         GetWindowSetting();
-        float x = curtainSize;
         Vector3 localScale = curtain.localScale;
-        float num;
-        localScale.x = num = x;
+        localScale.x = curtainSize;
         curtain.localScale = localScale;
     }
 
     public virtual void Update()
     {
         // Curtain scale moves toward its target at 2 units per second.
-        float x = Mathf.MoveTowards(curtain.localScale.x, curtainSize, 2 * Time.deltaTime);
         Vector3 localScale = curtain.localScale;
-        float num;
-        localScale.x = num = x;
+        localScale.x = Mathf.MoveTowards(curtain.localScale.x, curtainSize, 2 * Time.deltaTime);
         curtain.localScale = localScale;
         // Shifts the curtain so one edge stays put, e.g. scale 0.15 gives x 0.425.
-        float x1 = (1 - curtain.localScale.x) / 2;
         Vector3 localPosition = curtain.localPosition;
-        float num1;
-        localPosition.x = num1 = x1;
+        localPosition.x = (1 - curtain.localScale.x) / 2;
         curtain.localPosition = localPosition;
         // Room lighting is driven only while c.cTime is 0.
         if (c.cTime == 0)
@@ -80,9 +74,5 @@ public class window : MonoBehaviour
             curtainSize = 1;
             cColor = closeWindowColor;
         }
-    }
-
-    public virtual void Main()
-    {
     }
 }
