@@ -28,8 +28,4 @@ public class AnimLamp : MonoBehaviour
             anim.Play("lamp");
         }
     }
-
-    public virtual void Main()
-    {
-    }
 }

@@ -83,8 +83,4 @@ public class ArmTrashGame : MonoBehaviour
 	{
 		pressed = false;
 	}
-
-	public virtual void Main()
-	{
-	}
 }

@@ -247,8 +247,4 @@ public class CameraCont : MonoBehaviour
             ResetCameraPos();
         }
     }
-
-    public virtual void Main()
-    {
-    }
 }

@@ -43,8 +43,4 @@ public class CameraRotation : MonoBehaviour
             transform.eulerAngles = transform.eulerAngles - (Vector3)currect;
         }
     }
-
-    public virtual void Main()
-    {
-    }
 }

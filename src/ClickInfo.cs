@@ -22,8 +22,4 @@ public class ClickInfo : MonoBehaviour
         Cont.use.helpText[0] = titleNum == 0 ? title : Localization.GetText(titleNum);
         Cont.use.helpText[1] = textNum == 0 ? text : Localization.GetText(textNum);
     }
-
-    public virtual void Main()
-    {
-    }
 }

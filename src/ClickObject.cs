@@ -535,7 +535,4 @@ public class ClickObject : MonoBehaviour {
         colorA = 0;
         tMenu = false;
     }
-
-    public virtual void Main(){
-    }
 }

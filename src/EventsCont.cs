@@ -313,8 +313,4 @@ public class EventsCont : MonoBehaviour
 		c.data.cEat = 2;
 		c.eatBag.SetActive(true);
 	}
-
-	public virtual void Main()
-	{
-	}
 }

@@ -109,8 +109,4 @@ public class Loading : MonoBehaviour
 			yield return new WaitForSeconds(0.03f);
 		}
 	}
-
-	public virtual void Main()
-	{
-	}
 }

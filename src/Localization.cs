@@ -90,8 +90,4 @@ public class Localization : MonoBehaviour
 	{
 		return use.text[v - 1].Split(new []{s[0]});
 	}
-
-	public virtual void Main()
-	{
-	}
 }

@@ -50,10 +50,6 @@ public class Figure : MonoBehaviour
     {
         oldFigure = num;
     }
-
-    public virtual void Main()
-    {
-    }
 }
 
 
@@ -173,10 +169,6 @@ public class Poster : MonoBehaviour
         }
         imageNum = index;
         ResetColor();
-    }
-
-    public virtual void Main()
-    {
     }
 }
 

@@ -199,8 +199,4 @@ public class Logs : MonoBehaviour
 				comments = GUI.TextField(new Rect(Screen.width/2 - Cont.guiX * 1.5f, Screen.height/2 - Cont.guiX * 0.25f, Cont.guiX * 3, Cont.guiX), comments, 240);
 			}
 	}
-
-	public virtual void Main()
-	{
-	}
 }

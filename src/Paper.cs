@@ -58,8 +58,4 @@ public class Paper : MonoBehaviour
 		}
 		enabled = false;
 	}
-
-	public virtual void Main()
-	{
-	}
 }

@@ -14,8 +14,4 @@ public class PaperDetect : MonoBehaviour
 	public virtual void Update()
 	{
 	}
-
-	public virtual void Main()
-	{
-	}
 }

@@ -65,8 +65,4 @@ public class PlayerBypass : MonoBehaviour
             stat = false;
         }
     }
-
-    public virtual void Main()
-    {
-    }
 }

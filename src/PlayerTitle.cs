@@ -23,8 +23,4 @@ public class PlayerTitle : MonoBehaviour
         localScale.x = x;
         transform.localScale = localScale;
     }
-
-    public virtual void Main()
-    {
-    }
 }

@@ -16,8 +16,4 @@ public class Thunderstorm : MonoBehaviour
         if (!(timer > 0))
             timer = UnityEngine.Random.Range(7, 15);
     }
-
-    public virtual void Main()
-    {
-    }
 }

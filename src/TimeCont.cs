@@ -95,8 +95,4 @@ public class TimeCont : MonoBehaviour
             diffInSeconds = 0;
         }
     }
-
-    public virtual void Main()
-    {
-    }
 }

@@ -82,10 +82,6 @@ public class Trash : MonoBehaviour
         co.enabled = v;
     }
 
-    public virtual void Main()
-    {
-    }
-
     /// <summary>
     /// Wraps GUIRenderer so the click object can call it with the menu corner as its argument.
     /// </summary>

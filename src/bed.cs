@@ -49,8 +49,4 @@ public class bed : MonoBehaviour
         // Shows the owned pillow's coof factor in bold, or a fallback line when none is owned.
         co.actions[1].about = Localization.GetText(57) + "\n" + (c.data.shop[0].cUse != 0 ? "<b>" + string.Format(Localization.GetText(345), c.pillowsSet[c.data.shop[0].cUse - 1].coof) + "</b>" : Localization.GetText(396));
     }
-
-    public virtual void Main()
-    {
-    }
 }

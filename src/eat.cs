@@ -26,8 +26,4 @@ public class eat : MonoBehaviour
 			}
 		}
 	}
-
-	public virtual void Main()
-	{
-	}
 }

@@ -67,8 +67,4 @@ public class fps : MonoBehaviour
 			GUI.Label(new Rect(10f, Screen.height - 30, 200f, 50f), "FPS: " + fpsOut);
 		}
 	}
-
-	public virtual void Main()
-	{
-	}
 }

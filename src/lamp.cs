@@ -75,8 +75,4 @@ public class lamp : MonoBehaviour
 	{
 		ButtonColor();
 	}
-
-	public virtual void Main()
-	{
-	}
 }

@@ -64,8 +64,4 @@ public class lampTurn : MonoBehaviour
 			Cont.use.Error(Localization.GetText(426));
 		}
 	}
-
-	public virtual void Main()
-	{
-	}
 }
