@@ -8,10 +8,6 @@ public class AnimLamp : MonoBehaviour
     public Animation anim;
     int clickCount;
 
-    public AnimLamp()
-    {
-    }
-
     /// <summary>
     /// Each click bumps clickCount; only the newest click restores the idle "lamp" clip after 2.5
     /// s, so rapid clicks never cut a later swing short.

@@ -119,7 +119,7 @@ public class CameraCont : MonoBehaviour
     /// </summary>
     public virtual float Scroll(int dir, float v, Vector2 limit, float speed, bool shiftStat)
     {
-        float pos = default(float);
+        float pos = 0;
         if (Input.GetMouseButton(0))
         {
             // The first pressed frame only records the touch origin and the value at that moment;
@@ -150,7 +150,7 @@ public class CameraCont : MonoBehaviour
             swipingY = false;
             lastPosition = Vector2.zero;
         }
-        float overshoot = default(float);
+        float overshoot = 0;
         if (tr.x != 0 && swipingX && dir == 0 || tr.y != 0 && swipingY && dir == 1)
         {
             // Drag is scaled by screen size: a 540 px drag on a 1080 px wide screen at speed 7

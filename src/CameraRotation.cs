@@ -13,10 +13,6 @@ public class CameraRotation : MonoBehaviour
     Quaternion rotation;
     public Vector3 currect;
 
-    public CameraRotation()
-    {
-    }
-
     public virtual void Start()
     {
         if (FindPlayer)

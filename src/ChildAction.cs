@@ -8,8 +8,4 @@ public class ChildAction : ObjectAction
 {
     public float guiX;
     public ObjectAction[] actions;
-
-    public ChildAction()
-    {
-    }
 }

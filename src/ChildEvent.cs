@@ -27,8 +27,4 @@ public class ChildEvent : ClassWithNameNum
 	/// A nonzero value ends the event with this index.
 	/// </summary>
 	public int endEvent;
-
-	public ChildEvent()
-	{
-	}
 }

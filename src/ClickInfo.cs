@@ -8,10 +8,6 @@ public class ClickInfo : MonoBehaviour
     public int titleNum;
     public int textNum;
 
-    public ClickInfo()
-    {
-    }
-
     /// <summary>
     /// The popup reset runs before the new text is set; a num of 0 uses the raw string instead of a
     /// localized one.

@@ -9,8 +9,4 @@ public class Loan
 	public int num;
 
 	public float t;
-
-	public Loan()
-	{
-	}
 }

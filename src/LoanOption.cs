@@ -11,8 +11,4 @@ public class LoanOption : Loan
 	/// Read-only here; money, win and coof are not used in these files.
 	/// </summary>
 	public float coof;
-
-	public LoanOption()
-	{
-	}
 }

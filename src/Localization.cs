@@ -9,9 +9,6 @@ public class Language
 	public SystemLanguage[] langs;
 	public Font font;
 	public float fontCoof;
-	public Language()
-	{
-	}
 }
 [Serializable]
 public class Localization : MonoBehaviour

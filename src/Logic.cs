@@ -257,10 +257,6 @@ public class Clothes : ClassWithName
     public ClothesSpriteLayer[] spriteLayer;
 
     public Sprite[] tex;
-
-    public Clothes()
-    {
-    }
 }
 
 [System.Serializable]
@@ -269,10 +265,6 @@ public class ClothesSpriteLayer
     public SpriteRenderer obj;
 
     public int layer;
-
-    public ClothesSpriteLayer()
-    {
-    }
 }
 
 

@@ -8,18 +8,12 @@ public class Error
 {
 	public string name;
 	public string stack;
-	public Error()
-	{
-	}
 }
 [Serializable]
 public class MainError
 {
 	public string version;
 	public Error[] errors;
-	public MainError()
-	{
-	}
 }
 [Serializable]
 public class Logs : MonoBehaviour

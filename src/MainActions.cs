@@ -8,8 +8,4 @@ public class MainActions : ObjectAction
 {
     public float guiX;
     public ChildAction[] actions;
-
-    public MainActions()
-    {
-    }
 }

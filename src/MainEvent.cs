@@ -24,10 +24,6 @@ public class MainEvent : ClassWithNameNum
 
 	public ChildEvent[] answer;
 
-	public MainEvent()
-	{
-	}
-
 	public virtual void Start()
 	{
 		// Nonzero nameNum and textNum replace the inline strings with localized text.

@@ -25,8 +25,4 @@ public class MainEventWithConditions : MainEvent
 	public bool loan;
 
 	public int num;
-
-	public MainEventWithConditions()
-	{
-	}
 }

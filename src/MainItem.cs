@@ -12,8 +12,4 @@ public class MainItem : ShopItem
 	public int diffCUse;
 
 	public ShopItem[] item;
-
-	public MainItem()
-	{
-	}
 }

@@ -10,8 +10,4 @@ public class OrderItem : ShopItem
 	public int groupNum;
 
 	public int itemNum;
-
-	public OrderItem()
-	{
-	}
 }

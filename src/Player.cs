@@ -962,9 +962,6 @@ public class Player : MonoBehaviour
         cAction2 = 0;
         this.Trash();
     }
-    public Player()
-    {
-    }
 
     /// <summary>
     /// Wraps ColorBarSetting for ColorBar, which expects a Boo callable with the value and the

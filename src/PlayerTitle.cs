@@ -8,10 +8,6 @@ public class PlayerTitle : MonoBehaviour
 {
     public Transform player;
 
-    public PlayerTitle()
-    {
-    }
-
     public virtual void Start()
     {
     }

@@ -22,8 +22,4 @@ public class ShopItem : ClassWithNameNum
 	public string message;
 
 	public int eventNum;
-
-	public ShopItem()
-	{
-	}
 }

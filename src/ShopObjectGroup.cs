@@ -28,8 +28,7 @@ public class ShopObjectGroup : MonoBehaviour
         ObjectAction[] created;
         if (this.child == -1) created = new MainActions[this.pc.item[this.itemNum].item.Length]; else created = new ChildAction[this.pc.item[this.itemNum].item.Length];
         ObjectAction[] actions = created;
-        int index;
-        index = default(int);
+        int index = 0;
         for (; index < actions.Length; index++)
         {
             if (this.child == -1) actions[index] = new MainActions(); else actions[index] = new ChildAction();
@@ -59,14 +58,12 @@ public class ShopObjectGroup : MonoBehaviour
         if (this.enabled)
         {
             this.StartCoroutine(Cont.use.GUIStat(false));
-            int visible;
-            visible = default(int);
+            int visible = 0;
             ObjectAction[] actions;
             if (this.child == -1) actions = this.co.actions; else actions = this.co.actions[this.child].actions;
             if (this.first)
             {
-                int index;
-                index = default(int);
+                int index = 0;
                 for (; index < this.pc.item[this.itemNum].item.Length && index < actions.Length; index++)
                 {
                     actions[index].about = this.pc.item[this.itemNum].item[index].about;

@@ -8,8 +8,4 @@ public class ShopRotation
 {
     public Vector3 pos;
     public Vector3 rot;
-
-    public ShopRotation()
-    {
-    }
 }

@@ -4,9 +4,6 @@ using UnityEngine;
 public class Switchbox : MonoBehaviour
 {
     public ClickObject co;
-    public Switchbox()
-    {
-    }
 
     public virtual void ObjectAnswer() => this.co.actions[0].textColor = !Cont.use.data.lOff ? Color.green : Color.white;
 }

@@ -44,8 +44,7 @@ public class Trash : MonoBehaviour
 
     public virtual Color ColorBarSetting(float t, float m)
     {
-        Color color;
-        color = default(Color);
+        Color color = default;
         color.a = c.guiColor.a;
         // Up to half of m, red rises from 0 to 1 with green at 1. Above half, red stays 1 and
         // green falls to 0.5 at t = m. With m = 100, t = 25 gives r 0.5, and t = 75 gives g 0.75.

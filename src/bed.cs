@@ -8,10 +8,6 @@ public class bed : MonoBehaviour
     public ClickObject co;
     public Cont c;
 
-    public bed()
-    {
-    }
-
     /// <summary>
     /// If the pillow is held, it goes back and both arms are shown before sleeping; the frame wait
     /// lets that state apply first.

@@ -6,10 +6,6 @@ public class eat : MonoBehaviour
 {
 	public bool coffee;
 
-	public eat()
-	{
-	}
-
 	public virtual void OnMouseDown()
 	{
 		// Clicks are ignored while the shop is open or the GUI is off; coffee starts event index

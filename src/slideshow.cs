@@ -22,8 +22,7 @@ public class slideshow : MonoBehaviour
     public virtual IEnumerator Slide()
     {
         int cEvent = this.eventNum;
-        int i;
-        i = default(int);
+        int i = 0;
         for (; i < this.tex.Length; i++) if (this.tex.Length > i && this.eventNum == cEvent && this.tex[i] != null && this.enabled)
             {
                 if (this.mat == null) this.mat = GetComponent<Renderer>().material;
