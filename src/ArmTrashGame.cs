@@ -48,7 +48,7 @@ public class ArmTrashGame : MonoBehaviour
 		pressed = false;
 		// Vertical drag as a fraction of screen height; a drag of 0.2 or less does not throw.
 		float scrollDist = Mathf.Abs(mousePos.y / Screen.height - Input.mousePosition.y / Screen.height);
-		if (!(scrollDist <= 0.2f))
+		if (scrollDist > 0.2f)
 		{
 			tg.HideArrow();
 			paperInHand.SetActive(false);

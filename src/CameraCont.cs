@@ -176,22 +176,22 @@ public class CameraCont : MonoBehaviour
         {
             // After release the stored overshoot decays at 5 units per second, easing the camera
             // back to the limit.
-            if (!(shift.x <= 0) && !swipingX && dir == 0)
+            if (shift.x > 0 && !swipingX && dir == 0)
             {
                 shift.x = Mathf.MoveTowards(shift.x, 0, 5 * Time.deltaTime);
                 overshoot = shift.x;
             }
-            else if (!(shift.y <= 0) && !swipingY && dir == 1)
+            else if (shift.y > 0 && !swipingY && dir == 1)
             {
                 shift.y = Mathf.MoveTowards(shift.y, 0, 5 * Time.deltaTime);
                 overshoot = shift.y;
             }
         }
-        if (!(pos >= limit.x))
+        if (pos < limit.x)
         {
             pos = limit.x - overshoot;
         }
-        else if (!(pos <= limit.y))
+        else if (pos > limit.y)
         {
             pos = limit.y + overshoot;
         }

@@ -762,9 +762,9 @@ public class Cont : MonoBehaviour
         float m = Mathf.Floor((v / 60) - h * 60 - d * 24 * 60);
 
         bool isPrint = false;
-        if (!(d <= 0)) { s += d + Space() + TextCase(d, Localization.GetArray(27, ";")); isPrint = true; }
-        if (!(h <= 0)) { if (isPrint) s += "," + Space(); s += h + Space() + TextCase(h, Localization.GetArray(28, ";")); isPrint = true; }
-        if (!(m <= 0)) if (h > 0 || d == 0) { if (isPrint) s += "," + Space(); s += m + Space() + TextCase(m, Localization.GetArray(29, ";")); isPrint = true; }
+        if (d > 0) { s += d + Space() + TextCase(d, Localization.GetArray(27, ";")); isPrint = true; }
+        if (h > 0) { if (isPrint) s += "," + Space(); s += h + Space() + TextCase(h, Localization.GetArray(28, ";")); isPrint = true; }
+        if (m > 0) if (h > 0 || d == 0) { if (isPrint) s += "," + Space(); s += m + Space() + TextCase(m, Localization.GetArray(29, ";")); isPrint = true; }
             if (!isPrint)
             {
                 float sec = Mathf.Floor(v - m * 60 - h * 60 * 60 - d * 24 * 60 * 60);
@@ -877,7 +877,7 @@ public class Cont : MonoBehaviour
         yield return new WaitForEndOfFrame();
         yield return new WaitForEndOfFrame();
 
-        if (v != cActionName && !string.IsNullOrEmpty(cActionName) && !string.IsNullOrEmpty(cActionAbout) && !(Time.timeSinceLevelLoad <= 0.5f)) StartCoroutine(Sync(0));
+        if (v != cActionName && !string.IsNullOrEmpty(cActionName) && !string.IsNullOrEmpty(cActionAbout) && Time.timeSinceLevelLoad > 0.5f) StartCoroutine(Sync(0));
     }
 
     public virtual float GetWorkEarning(int v)
@@ -1151,13 +1151,13 @@ public class Cont : MonoBehaviour
                 {
                     StartCoroutine(ResetText(1));
 
-                    if (player.cAction2 == 1 && !(data.speedTime > 0)) CreateSpeedButtons();
+                    if (player.cAction2 == 1 && data.speedTime <= 0) CreateSpeedButtons();
                     else if (player.AnimalNum(player.cAction2))
                     {
                         int i = player.GetCAnimal();
 
                         cActionAbout = AnimalAbout(i - 1);
-                        if (!(data.a[i-1].sp > 0) && player.states[2].current < diffLevels[data.l].limit) CreateFeedButton(i);
+                        if (data.a[i-1].sp <= 0 && player.states[2].current < diffLevels[data.l].limit) CreateFeedButton(i);
                     }
 
                     helpText[0] = cActionName;
@@ -1417,7 +1417,7 @@ public class Cont : MonoBehaviour
                     {
                         v.x = cCurrect.x;
                         if (v.x > Screen.width - guiX * 0.45f) v.x = Screen.width - guiX * 0.45f;
-                        if (!(v.x >= Screen.width)) if (GUI.Button(new Rect(v.x - knockPingPong * guiX, cCurrect.y, guiX * 0.35f, guiX * 0.35f), guiTex[9])) DoorKnockText();
+                        if (v.x < Screen.width) if (GUI.Button(new Rect(v.x - knockPingPong * guiX, cCurrect.y, guiX * 0.35f, guiX * 0.35f), guiTex[9])) DoorKnockText();
 
 
                         v.y += guiX * 0.4f;
@@ -1428,7 +1428,7 @@ public class Cont : MonoBehaviour
                         v.x = cCurrect.x;
                         if (data.eat.t > 0) GUI.color = Color.gray;
                         else if (v.x > Screen.width - guiX * 0.45f) v.x = Screen.width - guiX * 0.45f;
-                        if (!(v.x >= Screen.width)) if (GUI.Button(new Rect(v.x, cCurrect.y + v.y, guiX * 0.35f, guiX * 0.35f), player.states[0].tex)) if (data.eat.t > 0) EatOrder(0); else door.cc.Click(Vector3.zero);
+                        if (v.x < Screen.width) if (GUI.Button(new Rect(v.x, cCurrect.y + v.y, guiX * 0.35f, guiX * 0.35f), player.states[0].tex)) if (data.eat.t > 0) EatOrder(0); else door.cc.Click(Vector3.zero);
 
                         GUI.color = cCol;
                         v.y += guiX * 0.4f;
@@ -1439,7 +1439,7 @@ public class Cont : MonoBehaviour
                         v.x = cCurrect.x;
                         if (cOrder.t > 0) GUI.color = Color.gray;
                         else if (v.x > Screen.width - guiX * 0.45f) v.x = Screen.width - guiX * 0.45f;
-                        if (!(v.x >= Screen.width)) if (GUI.Button(new Rect(v.x, cCurrect.y + v.y, guiX * 0.35f, guiX * 0.35f), guiTex[7])) if (cOrder.t > 0) COrderInfo(); else door.cc.Click(Vector3.zero);
+                        if (v.x < Screen.width) if (GUI.Button(new Rect(v.x, cCurrect.y + v.y, guiX * 0.35f, guiX * 0.35f), guiTex[7])) if (cOrder.t > 0) COrderInfo(); else door.cc.Click(Vector3.zero);
 
                         v.y += guiX * 0.4f;
                     }
@@ -1449,7 +1449,7 @@ public class Cont : MonoBehaviour
                         v.x = cCurrect.x;
                         if (data.loan.t > 0) GUI.color = Color.gray;
                         else if (v.x > Screen.width - guiX * 0.45f) v.x = Screen.width - guiX * 0.45f;
-                        if (!(v.x >= Screen.width)) if (GUI.Button(new Rect(v.x, cCurrect.y + v.y, guiX * 0.35f, guiX * 0.35f), guiTex[10])) if (data.loan.t > 0) Loan(); else door.cc.Click(Vector3.zero);
+                        if (v.x < Screen.width) if (GUI.Button(new Rect(v.x, cCurrect.y + v.y, guiX * 0.35f, guiX * 0.35f), guiTex[10])) if (data.loan.t > 0) Loan(); else door.cc.Click(Vector3.zero);
                     }
 
                     player.GUICurrent();
@@ -1793,7 +1793,7 @@ public class Cont : MonoBehaviour
         if (!player.dead)
         {
             StartCoroutine(ResetText(1));
-            if (!(data.speedTime > 0))
+            if (data.speedTime <= 0)
             {
                 if (data.nootrop > 0)
                 {
@@ -1850,7 +1850,7 @@ public class Cont : MonoBehaviour
 
     public virtual void Revil(int v)
     {
-        if (data.infRevive || data.revives > 0 || v == 1) if (!(Time.timeSinceLevelLoad <= 0.5f) && player.dead) { RestartRevil(); return; }
+        if (data.infRevive || data.revives > 0 || v == 1) if (Time.timeSinceLevelLoad > 0.5f && player.dead) { RestartRevil(); return; }
 
         if (data.r)
         {
@@ -2401,14 +2401,14 @@ public class Cont : MonoBehaviour
     public virtual void AdFeed(int v)
     {
         v--;
-        if (!(data.a[v].sp > 0)) StartCoroutine(ShowAd(16 + v));
+        if (data.a[v].sp <= 0) StartCoroutine(ShowAd(16 + v));
         else ErrorFeed(v);
     }
 
     public virtual void BuyFeed(int v)
     {
         v--;
-        if (!(data.a[v].sp > 0))
+        if (data.a[v].sp <= 0)
         {
             if (Purchase(100)) UseFeed(v);
         } 
@@ -2470,7 +2470,7 @@ public class Cont : MonoBehaviour
 
     public virtual void Coffee()
     {
-        if (!(data.speedTime > 0)) StartCoroutine(ShowAd(1));
+        if (data.speedTime <= 0) StartCoroutine(ShowAd(1));
         else
         {
             SpeedInfo(186);
@@ -2870,7 +2870,7 @@ public class Cont : MonoBehaviour
             OnApplicationQuit();
             cSave = false;
         }
-        else if (!(Time.timeSinceLevelLoad <= Time.deltaTime) && !ignorePause)
+        else if (Time.timeSinceLevelLoad > Time.deltaTime && !ignorePause)
         {
             SceneManager.LoadScene(0);
         }
@@ -2885,7 +2885,7 @@ public class Cont : MonoBehaviour
 
     public virtual void OnApplicationQuit()
     {
-        if (!cSave && player != null && use != null && player.enabled && !(Time.timeSinceLevelLoad <= 0.5f))
+        if (!cSave && player != null && use != null && player.enabled && Time.timeSinceLevelLoad > 0.5f)
         {
             if (player.cAction2 == 0 && data.autoMode) player.cAction2 = player.states[1].current / player.states[1].coof >= player.states[2].current / player.states[2].coof && data.shop[0].cUse == 0 ? 2 : 3;
 
@@ -2912,14 +2912,14 @@ public class Cont : MonoBehaviour
             for (int i = 0; i < player.states.Length && i < data.states.Length; i++) data.states[i] = Mathf.Round((float)player.states[i].current);
             for (int j = 0; j < data.shop.Length; j++)
             {
-                for (int i = 0; i < data.shop[j].items.Length; i++) if (data.shop[j].items[i].o && !(data.shop[j].items[i].t <= 0)) data.shop[j].items[i].t = Mathf.Round((float)data.shop[j].items[i].t);
+                for (int i = 0; i < data.shop[j].items.Length; i++) if (data.shop[j].items[i].o && data.shop[j].items[i].t > 0) data.shop[j].items[i].t = Mathf.Round((float)data.shop[j].items[i].t);
             }
 
             if (data.loan.num != 0) data.loan.t = Mathf.Round(data.loan.t);
 
             data.allTime = Mathf.Round((float)data.allTime);
             data.action = player.cAction2;
-            if (data.doorEvent > 0 && !(doorTimer >= 1)) data.doorEvent = 0;
+            if (data.doorEvent > 0 && doorTimer < 1) data.doorEvent = 0;
 
             AroundAll();
 

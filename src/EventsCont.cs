@@ -84,7 +84,7 @@ public class EventsCont : MonoBehaviour
 						// An event is eligible when no loan is active (for loan events), money and
 						// total time reach the minimums, it ran fewer than 5 times, and the hour
 						// lies within timeLimit, where 0 on either bound means no bound.
-						if (((events[i].loan && c.data.loan.num == 0) || !events[i].loan) && c.data.money >= events[i].minMoney && !(c.data.allTime < events[i].minAllTime) && c.data.events[i] < 5 && ((events[i].timeLimit.x == 0) || !(events[i].timeLimit.x > TimeCont.use.time.Hour)) && ((events[i].timeLimit.y == 0) || !(events[i].timeLimit.y < TimeCont.use.time.Hour)))
+						if (((events[i].loan && c.data.loan.num == 0) || !events[i].loan) && c.data.money >= events[i].minMoney && c.data.allTime >= events[i].minAllTime && c.data.events[i] < 5 && ((events[i].timeLimit.x == 0) || events[i].timeLimit.x <= TimeCont.use.time.Hour) && ((events[i].timeLimit.y == 0) || events[i].timeLimit.y >= TimeCont.use.time.Hour))
 						{
 							cEvents[limit] = events[i];
 							// num is stored 1-based so 0 can mean no event in saved data.

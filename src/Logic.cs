@@ -83,13 +83,13 @@ public class Poster : MonoBehaviour
         lightObj.color = Color.Lerp(lightObj.color, colorTarget, Time.deltaTime * 5f);
         // Long-press only while inactive, after a press started on this poster (press >= 0), with
         // an image set and the GUI flag on; release resets press to -1 before any open.
-        if (!active && !(press < 0) && imageNum != -1 && Cont.use.guiStat)
+        if (!active && press >= 0 && imageNum != -1 && Cont.use.guiStat)
             if (Input.GetButton("Fire1"))
             {
                 press += Time.deltaTime;
                 // Opens after more than one second held; press returns to -1 so one hold opens it
                 // once.
-                if (!(press <= 1))
+                if (press > 1)
                 {
                     StartCoroutine(Cont.use.Posters(imageNum, true));
                     press = -1f;

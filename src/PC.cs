@@ -277,7 +277,7 @@ public class PC : MonoBehaviour
 
 					// Cards more than about 1.675 guiX left of centre are culled unless they are
 					// the opened item.
-					if (openItem == i || !(b.x < (Screen.width / 2)- Cont.guiX * 1.675f)) {
+					if (openItem == i || b.x >= (Screen.width / 2)- Cont.guiX * 1.675f) {
 						bool d;
 
 						d = false;
@@ -285,7 +285,7 @@ public class PC : MonoBehaviour
 						// Labels stop past 0.6 guiX right of centre and full cards past 0.3 guiX.
 						// Between 0.3 and 1.7, the card is clipped to a width g ending at 1.6 guiX
 						// right of centre.
-						if (!(b.x > (Screen.width / 2) + Cont.guiX * 0.6f)) {
+						if (b.x <= (Screen.width / 2) + Cont.guiX * 0.6f) {
 							
 							GUI.Label(new Rect(b.x, b.y + Cont.guiX * 1.275f, b.width, b.height - Cont.guiX * 0.5f), Localization.GetText(v[i - 1].nameNum));
 							
@@ -301,12 +301,12 @@ public class PC : MonoBehaviour
 							
 							skin.label.normal.textColor = Color.black;
 						}
-						if (!(b.x > (Screen.width / 2) + Cont.guiX * 0.3f)) {
+						if (b.x <= (Screen.width / 2) + Cont.guiX * 0.3f) {
 							d = GUI.Button(new Rect(b.x, b.y, b.width, b.height), string.Empty);
 							
 							GUI.DrawTexture(new Rect(b.x + a, b.y, b.width - a * 2, b.height), v[i - 1].tex);
 						
-							if (openItem == i && !(b.x > (Screen.width / 2)- Cont.guiX * 1.4f)) {
+							if (openItem == i && b.x <= (Screen.width / 2)- Cont.guiX * 1.4f) {
 								if (v[i - 1].aboutNum != 0) v[i - 1].about = Localization.GetText(v[i - 1].aboutNum);
 								GUI.Label(new Rect(b.x + Cont.guiX * 1.2f, b.y, b.width + Cont.guiX * 0.6f, b.height + Cont.guiX * 0.5f), v[i - 1].about);
 								
@@ -338,11 +338,11 @@ public class PC : MonoBehaviour
 								} else if (h.o) ShopExitWithText(Localization.GetText(106), OrderText(v[i - 1].nameNum, (float)h.t));
 								else Buy(openMainItem - 1, f - 1);
 							}
-						} else if (!(b.x >= (Screen.width / 2) + Cont.guiX * 1.7f)) {
+						} else if (b.x < (Screen.width / 2) + Cont.guiX * 1.7f) {
 							float g;
 							g = ((Screen.width / 2) + Cont.guiX * 1.6f) - (b.x + a);
-							if (!(g <= b.width - a * 2)) g = b.width - a * 2;
-							if (!(g <= 0)) {
+							if (g > b.width - a * 2) g = b.width - a * 2;
+							if (g > 0) {
 								d = GUI.Button(new Rect(b.x, b.y, g, b.height), string.Empty);
 								// The texture's u extent is scaled by the same fraction, so the
 								// clipped card shows the left part of the image rather than
@@ -582,6 +582,6 @@ public class PC : MonoBehaviour
 		// Returning from item v leaves it as the first card (line = v - 1), clamped to the list's
 		// scroll limit. Example: v = 5 in 4 items gives min(4, 2) = 2.
 		line = v - 1;
-		if (!(line <= l)) line = l;
+		if (line > l) line = l;
 	}
 }

@@ -44,7 +44,7 @@ public class Paper : MonoBehaviour
 				forced = true;
 			}
 			// A paper that has almost stopped ends the move only once.
-			if (!(r.velocity.sqrMagnitude >= 0.1f) && !ended)
+			if (r.velocity.sqrMagnitude < 0.1f && !ended)
 			{
 				StartCoroutine(GameCont.use.NextMove());
 				ended = true;

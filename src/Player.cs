@@ -234,9 +234,9 @@ public class Player : MonoBehaviour
                 {
                     // A press held 0.2 s or longer counts as a drag, not a tap. Taps in the lower
                     // screen band of guiX / 2 are left to the interface.
-                    if (!(buttonTimer >= 0.2f))
+                    if (buttonTimer < 0.2f)
                     {
-                        if (!(Input.mousePosition.y <= (Cont.guiX / 2)))
+                        if (Input.mousePosition.y > (Cont.guiX / 2))
                         {
                             Ray ray = Camera.main.ScreenPointToRay(Input.mousePosition);
                             Debug.DrawRay(ray.origin, ray.direction * 10, Color.yellow);
@@ -257,7 +257,7 @@ public class Player : MonoBehaviour
                 if (target != transform.position)
                 {
                     transform.position = Vector3.MoveTowards(transform.position, target, 5 * Time.deltaTime);
-                    if ((CameraCont.use.camScroll == CameraScroll.x && transform.position.x < target.x) || (CameraCont.use.camScroll == CameraScroll.z && !(transform.position.z >= target.z)))
+                    if ((CameraCont.use.camScroll == CameraScroll.x && transform.position.x < target.x) || (CameraCont.use.camScroll == CameraScroll.z && transform.position.z < target.z))
                     {
                         // Flipping the sprite's x scale moves its visual origin, so the 0.75 shift
                         // keeps the body in place.
@@ -356,7 +356,7 @@ public class Player : MonoBehaviour
                 int ccn = Cont.clickNum;
                 // During the first half second after load, the walk is skipped and the player is
                 // placed directly, so restored actions start in place.
-                while (!(Vector3.Distance(transform.position, target) <= playerSettings[v].minDist) && (!(Time.timeSinceLevelLoad <= 0.5f) && Cont.clickNum == ccn))
+                while (Vector3.Distance(transform.position, target) > playerSettings[v].minDist && (Time.timeSinceLevelLoad > 0.5f && Cont.clickNum == ccn))
                 {
                     yield return new WaitForEndOfFrame();
                 }
@@ -371,7 +371,7 @@ public class Player : MonoBehaviour
                 transform.localScale = new Vector3(1, transform.localScale.y, transform.localScale.z);
             for (int i = 0; i < pos.Length; i++)
                 pos[i].@object.SetActive(playerSettings[v].pos == i);
-            if (!(Time.timeSinceLevelLoad <= 0.5f))
+            if (Time.timeSinceLevelLoad > 0.5f)
                 DisableAction();
             Anim(v, 0);
             cAction = v;
@@ -385,7 +385,7 @@ public class Player : MonoBehaviour
             {
                 // During the first half second after load, the animation is played at once instead
                 // of blended, so restored poses do not visibly fade in.
-                if (!(Time.timeSinceLevelLoad <= 0.5f))
+                if (Time.timeSinceLevelLoad > 0.5f)
                     a.CrossFade(playerSettings[v].anim[n].name, 0.3f);
                 else
                     a.Play(playerSettings[v].anim[n].name);
@@ -415,7 +415,7 @@ public class Player : MonoBehaviour
         if (guiStat && c.guiStat)
         {
             float x = c.cCurrect.x + shX * Cont.guiX;
-            if (!(x + (Cont.guiX * 1.6f) <= 0) && !(x >= Screen.width))
+            if (x + (Cont.guiX * 1.6f) > 0 && x < Screen.width)
             {
                 c.ResetGUIColor();
                 c.RenderWindow(new Vector2(x, c.cCurrect.y), new Vector2(Cont.guiX * 1.6f, Cont.guiX * (0.4f * (states.Length + 1))), c.guiColor.a * 0.8f, c.data.name);
@@ -436,7 +436,7 @@ public class Player : MonoBehaviour
                         if (!notSleepWitoutPillows)
                         t = 20;
                     GUI.DrawTexture(new Rect(x + Cont.guiX * 0.375f, c.cCurrect.y - Cont.guiX * 0.025f, Cont.guiX * 0.35f, Cont.guiX * 0.35f), c.guiTex[t]);
-                    if (x100Calmless || (c.data.t >= 50 && !(states[i].coof <= 0)))
+                    if (x100Calmless || (c.data.t >= 50 && states[i].coof > 0))
                     {
                         if (i == 2)
                             if (notSleepWitoutPillows)
@@ -478,14 +478,14 @@ public class Player : MonoBehaviour
                                 states[i].about += Localization.GetText(25);
                             if (i == 2 && c.data.t >= 50)
                             {
-                                if (notSleepWitoutPillows && !(states[2].current >= c.diffLevels[c.data.l].limit))
+                                if (notSleepWitoutPillows && states[2].current < c.diffLevels[c.data.l].limit)
                                     states[i].about += "\n" + Localization.GetText((states[i].coof <= 0) ? 381 : 380);
                             }
                         }
                         c.helpText[1] = states[i].about;
-                        if (i == 1 && !(c.data.speedTime > 0))
+                        if (i == 1 && c.data.speedTime <= 0)
                             c.CreateSpeedButtons();
-                        else if (i == 2 && animal > 0 && !(c.data.a[animal - 1].sp > 0))
+                        else if (i == 2 && animal > 0 && c.data.a[animal - 1].sp <= 0)
                             c.CreateFeedButton(animal);
                     }
                 }
@@ -514,7 +514,7 @@ public class Player : MonoBehaviour
         barColor.a = c.guiColor.a;
         // Above half, green stays full and red falls from 1 to 0.5 at the limit. Below half, red
         // is full and green falls to 0 at empty.
-        if (!(t <= m / 2))
+        if (t > m / 2)
         {
             barColor.r = 1 - (t / m) + 0.5f;
             barColor.g = 1;

@@ -24,13 +24,13 @@ public class PlayerBypass : MonoBehaviour
         {
             if (stat)
             {
-                if (!(player.position.z <= z))
+                if (player.position.z > z)
                 {
-                    if (!(player.position.x <= x) && Cont.use.player.cAction == 1)
+                    if (player.position.x > x && Cont.use.player.cAction == 1)
                     {
                         // Pushes out along the shallower axis: with x=-2, z=-4 and the player at
                         // (-1.5, -3), z-gap 1 exceeds x-gap 0.5, so x snaps to -2.
-                        if (!(player.position.z - z - (player.position.x - x) <= 0))
+                        if (player.position.z - z - (player.position.x - x) > 0)
                         {
                             player.position = new Vector3(x, player.position.y, player.position.z);
                         }

@@ -13,7 +13,7 @@ public class Thunderstorm : MonoBehaviour
         timer -= Time.deltaTime;
         // The flash shows during the last 0.1 seconds before the timer restarts.
         r.enabled = timer < 0.1f;
-        if (!(timer > 0))
+        if (timer <= 0)
             timer = UnityEngine.Random.Range(7, 15);
     }
 }

@@ -38,7 +38,7 @@ public class TimeCont : MonoBehaviour
         timer += Time.deltaTime;
         // Each full second adds one second to the clock; time over a second is dropped when timer
         // resets to zero.
-        if (!(timer < 1f))
+        if (timer >= 1f)
         {
             timer = 0f;
             time = time.AddSeconds(1d);

@@ -48,7 +48,7 @@ public class Trash : MonoBehaviour
         color.a = c.guiColor.a;
         // Up to half of m, red rises from 0 to 1 with green at 1. Above half, red stays 1 and
         // green falls to 0.5 at t = m. With m = 100, t = 25 gives r 0.5, and t = 75 gives g 0.75.
-        if (!(t <= m / 2))
+        if (t > m / 2)
         {
             color.g = 1 - t / m + 0.5f;
             color.r = 1;

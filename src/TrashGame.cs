@@ -98,7 +98,7 @@ public partial class TrashGame : MonoBehaviour
 			Color color = GUI.color;
 			color.a = alpha;
 			GUI.color = color;
-			GUI.DrawTexture(new Rect((Screen.width - width) / 2f, Screen.height * (1.65f - ((!(fmTimer > 1f)) ? fmTimer : 1f)), width, Screen.height / 2), arrowGUI);
+			GUI.DrawTexture(new Rect((Screen.width - width) / 2f, Screen.height * (1.65f - ((fmTimer <= 1f) ? fmTimer : 1f)), width, Screen.height / 2), arrowGUI);
 			GUI.color = Color.white;
 		}
 	}
