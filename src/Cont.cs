@@ -168,7 +168,7 @@ public class Cont : MonoBehaviour
             loaded = true;
         }
 
-        if (PlayerPrefs.HasKey("sync")) syncLog = PlayerPrefs.GetString("sync").Split(new char[] { ";"[0] });
+        if (PlayerPrefs.HasKey("sync")) syncLog = PlayerPrefs.GetString("sync").Split(';');
 
         data.pillowTimer = RestoreScript.Restore(data.pillowTimer, pc.item[0].item.Length);
 
@@ -962,7 +962,7 @@ public class Cont : MonoBehaviour
     {
         StartCoroutine(ResetText(1));
         string eventName = Localization.GetText(pc.co.actions[2].actions[v].nameNum);
-        if (tNum == 82) eventName = eventName.Split(new char[] { " "[0] })[0];
+        if (tNum == 82) eventName = eventName.Split(' ')[0];
 
         actionEvents[0].@event.name = eventName;
         actionEvents[0].@event.text = Localization.GetText(pc.co.actions[2].actions[v].aboutNum) + "\n" + Localization.GetText(tNum) + "?";
@@ -1495,7 +1495,7 @@ public class Cont : MonoBehaviour
 
     public virtual string TextBox(string t, float y)
     {
-        for (int i = 0; t != null && !string.IsNullOrEmpty(t) && t.Length > 0 && i < t.Length; i++) if (t[i] == "'"[0] || t[i] == "\""[0] || t[i] == "`"[0] || t[i] == ":"[0])
+        for (int i = 0; t != null && !string.IsNullOrEmpty(t) && t.Length > 0 && i < t.Length; i++) if (t[i] == '\'' || t[i] == '"' || t[i] == '`' || t[i] == ':')
             {
                 string ns = string.Empty;
                 for (int j = 0; j < i; j++) ns += t[j];
@@ -3024,7 +3024,7 @@ public class Cont : MonoBehaviour
             foreach (int i in times) if (lt > i) SetPush((int)(lt - i), string.Format(Localization.GetText(218), TextTimer(i, true)) + Space() + Localization.GetText(414));
             SetPush((int)lt, Localization.GetText(101));
 
-            if (data.eat.o && data.eat.t > 0 && data.eat.t < lt) SetPush((int)data.eat.t, string.Format(Localization.GetText(108), Localization.GetText(pc.co.actions[2].actions[data.cEat].nameNum).Split(new char[] { " "[0] })[0]));
+            if (data.eat.o && data.eat.t > 0 && data.eat.t < lt) SetPush((int)data.eat.t, string.Format(Localization.GetText(108), Localization.GetText(pc.co.actions[2].actions[data.cEat].nameNum).Split(' ')[0]));
 
 
             for (int j = 0; j < data.shop.Length; j++)

@@ -23,7 +23,7 @@ public class Loading : MonoBehaviour
 		StartCoroutine(TextLoading());
 		if (PlayerPrefs.HasKey("sync"))
 		{
-			syncLog = PlayerPrefs.GetString("sync").Split(new []{";"[0]});
+			syncLog = PlayerPrefs.GetString("sync").Split(';');
 			if (((Array)syncLog).Length > 3 && syncLog[0] != string.Empty && syncLog[1] != string.Empty)
 			{
 				loading = true;

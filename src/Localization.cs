@@ -75,7 +75,7 @@ public class Localization : MonoBehaviour
 		}
 
 		currentFile = ((TextAsset) Resources.Load(folder + "/" + saveName));
-		text = currentFile.text.Split(new []{"\n"[0]});
+		text = currentFile.text.Split('\n');
 	}
 
 	public static string GetText(int v)

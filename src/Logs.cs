@@ -108,7 +108,7 @@ public class Logs : MonoBehaviour
 			c.bigOptionButton = true;
 			c.blockButton = true;
 			if (string.IsNullOrEmpty(www.error) && www.text != "reporterror") {
-				string[] t = www.text.Split(new []{";"[0]});
+				string[] t = www.text.Split(';');
 				if (t[0].Length > 0) reportID = Convert.ToInt32(t[0]);
 				ignorebug = t[1] == "ignorebug";
 				if (t[2] == string.Empty) {
@@ -137,7 +137,7 @@ public class Logs : MonoBehaviour
 		int c;
 		c = 0;
 		while (c < v.Length) {
-			if (v[c] != "'"[0] && v[c] != "\""[0]) a += v[c];
+			if (v[c] != '\'' && v[c] != '"') a += v[c];
 			c++;
 		}
 		return a;

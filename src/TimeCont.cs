@@ -50,15 +50,15 @@ public class TimeCont : MonoBehaviour
     {
         if (PlayerPrefs.HasKey("date"))
         {
-            int[] numArray = new int[5];
-            string[] strArray = PlayerPrefs.GetString("date").Split(';');
+            int[] fields = new int[5];
+            string[] parts = PlayerPrefs.GetString("date").Split(';');
             // SaveDate ends with ';', so a valid string splits into six parts; any other count
             // leaves every field at zero.
-            for (int i = 0; i < numArray.Length && strArray.Length - 1 == numArray.Length; i++)
-                numArray[i] = Convert.ToInt32(strArray[i]);
+            for (int i = 0; i < fields.Length && parts.Length - 1 == fields.Length; i++)
+                fields[i] = Convert.ToInt32(parts[i]);
             // Year and day-of-year are rebuilt as January 1 plus (day - 1) days, e.g. day 32 gives
             // February 1.
-            oldTime = new DateTime(numArray[0], 1, 1, numArray[2], numArray[3], numArray[4]).AddDays(numArray[1] - 1);
+            oldTime = new DateTime(fields[0], 1, 1, fields[2], fields[3], fields[4]).AddDays(fields[1] - 1);
             oldTimeText = oldTime.ToString();
             StartCoroutine(DateDiff());
         }
@@ -66,8 +66,7 @@ public class TimeCont : MonoBehaviour
 
     public virtual void SaveDate()
     {
-        string str = time.Year + ";" + time.DayOfYear + ";" + time.Hour + ";" + time.Minute + ";" + time.Second + ";";
-        PlayerPrefs.SetString("date", str);
+        PlayerPrefs.SetString("date", time.Year + ";" + time.DayOfYear + ";" + time.Hour + ";" + time.Minute + ";" + time.Second + ";");
     }
 
     public virtual IEnumerator DateDiff()
