@@ -1459,7 +1459,7 @@ public class Cont : MonoBehaviour
                 GUI.color = colors[0];
             }
         }
-        else if (submenu == -1) MenuRenderer((Action[])menuButtons, tButton);
+        else if (submenu == -1) MenuRenderer(menuButtons, tButton);
         else if (submenu2 == -1) MenuRenderer(menuButtons[submenu].submenu, menuButtons[submenu].name);
         else MenuRenderer(menuButtons[submenu].submenu[submenu2].submenu, menuButtons[submenu].submenu[submenu2].name);
 

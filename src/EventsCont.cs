@@ -194,7 +194,7 @@ public class EventsCont : MonoBehaviour
 		{
 			c.helpText[1] = Localization.GetText(v.answerNum);
 			// Clearing options leaves only the answer text shown.
-			c.SetOption((ChildEvent[])null);
+			c.SetOption(null);
 		}
 		if (v.endEvent != 0)
 		{

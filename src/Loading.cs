@@ -24,7 +24,7 @@ public class Loading : MonoBehaviour
 		if (PlayerPrefs.HasKey("sync"))
 		{
 			syncLog = PlayerPrefs.GetString("sync").Split(';');
-			if (((Array)syncLog).Length > 3 && syncLog[0] != string.Empty && syncLog[1] != string.Empty)
+			if (syncLog.Length > 3 && syncLog[0] != string.Empty && syncLog[1] != string.Empty)
 			{
 				loading = true;
 				string url = null;
@@ -43,7 +43,7 @@ public class Loading : MonoBehaviour
 							Debug.Log("load");
 							syncLog[2] = www.text;
 							int i = 0;
-							while (i < ((Array)saves).Length)
+							while (i < saves.Length)
 							{
 								url = Uri.EscapeUriString(string.Format(server + "get{0}.php", i + 1));
 								url += "?p=1&t=" + UnityEngine.Random.value;

@@ -45,7 +45,7 @@ public class Localization : MonoBehaviour
 		if (saveName == string.Empty)
 		{
 			i = 0;
-			while (i < ((Array)langs).Length)
+			while (i < langs.Length)
 			{
 				foreach (SystemLanguage l in langs[i].langs)
 					if (Application.systemLanguage == l)
@@ -55,14 +55,14 @@ public class Localization : MonoBehaviour
 						break;
 					}
 
-				if (i + 1 == ((Array)langs).Length && saveName == string.Empty) saveName = langs[0].name;
+				if (i + 1 == langs.Length && saveName == string.Empty) saveName = langs[0].name;
 				i++;
 			}
 		}
 		else
 		{
 			i = 0;
-			while (i < ((Array)langs).Length)
+			while (i < langs.Length)
 			{
 				if (langs[i].name == saveName)
 				{
@@ -80,11 +80,11 @@ public class Localization : MonoBehaviour
 
 	public static string GetText(int v)
 	{
-		return (use != null ? (v > 0 && v <= ((Array)use.text).Length ? use.text[v - 1] : string.Empty) : string.Empty);
+		return (use != null ? (v > 0 && v <= use.text.Length ? use.text[v - 1] : string.Empty) : string.Empty);
 	}
 
 	public static string[] GetArray(int v, string s)
 	{
-		return use.text[v - 1].Split(new []{s[0]});
+		return use.text[v - 1].Split(s[0]);
 	}
 }

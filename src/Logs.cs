@@ -59,10 +59,10 @@ public class Logs : MonoBehaviour
 				a = false;
 				gameError = true;
 				if (c == null) c = Cont.use;
-				if (cError < ((Array)errors).Length) {
+				if (cError < errors.Length) {
 					int b;
 					b = 0;
-					for (; b < ((Array)errors).Length && b < cError; b++) if (errors[b].name == logString && errors[b].stack == stackTrace) a = true;
+					for (; b < errors.Length && b < cError; b++) if (errors[b].name == logString && errors[b].stack == stackTrace) a = true;
 					if (!a) {
 						errors[cError].name = logString;
 						errors[cError].stack = stackTrace;

@@ -503,8 +503,8 @@ public class PC : MonoBehaviour
 					openOrder = true;
 				}
 				skin.button.fontSize = (int) (20 * Cont.guiX / 100);
-				if (openOrder) ShopRenderer((ShopItem[]) cOrders, false, 0);
-				else if (openMainItem == 0) ShopRenderer((ShopItem[]) item, true, 0);
+				if (openOrder) ShopRenderer(cOrders, false, 0);
+				else if (openMainItem == 0) ShopRenderer(item, true, 0);
 				else if (openMainItem - 1 < item.Length && openMainItem - 1 < c.data.shop.Length) ShopRenderer(item[openMainItem - 1].item, false, item[openMainItem - 1].diffCUse);
 			} else {
 				GUI.Label(new Rect((Screen.width / 2) - Cont.guiX, (Screen.height / 2) - Cont.guiX * 1.35f, Cont.guiX * 2, Cont.guiX * 0.5f), "Cheats:");
